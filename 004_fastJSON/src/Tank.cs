@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no behaviour of its own; every rule comes from Car.
+/// </summary>
+public class Tank : Car
+{
+}
