@@ -923,10 +923,10 @@ public class Car : BaseVehicle
     /// </summary>
     public void ApplyProp(Prop p)
     {
-        myTransform.position = new Vector3(p.pos[0],p.pos[1],p.pos[2]);
+        myTransform.position = new Vector3((float)p.pos[0],(float)p.pos[1],(float)p.pos[2]);
         myTransform.rotation = Quaternion.identity;
-        myTransform.Rotate(0,0,p.rot, Space.World);
-        damage = p.dam;
+        myTransform.Rotate(0,0,(float)p.rot, Space.World);
+        damage = (float)p.dam;
     }
 
     public virtual int GetScoreValue()

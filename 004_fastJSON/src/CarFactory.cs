@@ -21,7 +21,7 @@ public class CarFactory
     /// Returns false when no open entrance or suitable pooled car is found. The car ids of the last
     /// three injections are remembered.
     /// </summary>
-    public static bool injectCar(string requestedType, bool canSpawnMore, RoadSegment s = null)
+    public static bool injectCar(string requestedType, bool canSpawnMore = true, RoadSegment s = null)
     {
         return injectCar(CarDefinitionMaster.GetCarDefById(requestedType), canSpawnMore, s);
     }

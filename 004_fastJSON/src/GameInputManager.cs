@@ -12,14 +12,6 @@ public class GameInputManager : MonoBehaviour
     
     public static GameInputManager i;
     
-    protected enum TouchType
-    {
-        NONE,
-        DOWN,
-        MOVE,
-        UP,
-    }
-    
     protected int[] pointerLookup;
     protected Car[] touchedCar;
     protected float[] touchTime;

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public static class GameSetup
 {
+    public static class GameMode { public const Mode NORMAL = Mode.Normal; }
     public static Challenge chal;
     public static LevelData.Level currentLevel;
     public static int currentLevelInt;      // current level as int for convenience

@@ -4,6 +4,7 @@ public class Globals
 {
 	public const int NumberOfWorlds = 4;
 
+	public static MenuType menuType;
 	public static bool ufoSelectionActive = false;
 	public static bool menuLoaded;
 	public static bool boostActivated;

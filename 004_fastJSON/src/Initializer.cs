@@ -14,18 +14,18 @@ public class Initializer : MonoBehaviour {
 			PlayerData.i.Init();
 			ChallengeMaster.Init();
 			GameSetup.Init();
-			ItemMaster.Init ();
-			StoreItemMaster.Init ();
-			CarDataMaster.Init();
-			PowerData.Init();
+			ItemMaster.Init (false);
+			StoreItemMaster.Init (false);
+			CarDefinitionMaster.Init(false);
+			PowerDataMaster.Init(false);
 			Powers.Init ();
-			Globals.Init();
+			Globals.Init(false);
 		
 			initialized = true;
 		}
 	}
 	
 	void OnApplicationQuit(){
-		PlayerData.i.OnQuit();
+		PlayerData.i.Save();
 	}
 }

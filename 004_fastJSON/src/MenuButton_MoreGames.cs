@@ -7,4 +7,9 @@ public class MenuButton_MoreGames : UnityEngine.MonoBehaviour
 			gameObject.SetActive (false);
 		}
 	}
+
+	private void OnClick ()
+	{
+		AdController.MoreGames ();
+	}
 }

@@ -450,7 +450,7 @@ public class PlayerData
 
         // Nothing reaches disk until this flush.
         PreviewLabs.PlayerPrefs.Flush();
-        if (AppSettings.CloudSave == AppSettings.CloudProvider.GAME_CIRCLE) {
+        if (AppSettings.CloudSave == AppSettings.CloudSaveProdivers.Amazon) {
             BadTrafficGameCircleManager.FlushWhispersync();
         }
 

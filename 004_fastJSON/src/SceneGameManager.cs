@@ -1244,7 +1244,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
         return InjectCar(CarDefinitionMaster.GetCarDefById(carType), canSpawnMore, s);
     }
 
-    public bool InjectCar(CarDefinition carType, bool canSpawnMore, RoadSegment s)
+    public bool InjectCar(CarDefinition carType, bool canSpawnMore = true, RoadSegment s = null)
     {
         bool injectSuccessful = false;
         if (CarFactory.injectCar(carType, canSpawnMore, s) == true)
@@ -1297,7 +1297,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
                     if (seg != null && seg.Length > 0)
                     {
                         if (CarFactory.injectCar(challengeCars.availableCars, 
-                            seg[UnityEngine.Random.Range(0, seg.Length)], null) == true)
+                            false, seg[UnityEngine.Random.Range(0, seg.Length)]) == true)
                         {
                             carsOnTheRoad++;
                         }
@@ -1377,6 +1377,10 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
     }
 
     #endregion
+
+    public void OnLoaded()
+    {
+    }
 
     public void Show()
     {

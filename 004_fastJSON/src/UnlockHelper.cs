@@ -11,7 +11,7 @@ public class UnlockHelper {
 	/// </summary>
 	public static void OnDialogNotEnoughCoins(DialogResponse response){
 		if (response == DialogResponse.YES) {
-			SceneTransitions.ToStore ();
+			SceneTransitions.ToStore (null);
 		} else {
 			UnlockHelper.Reset ();
 		}

@@ -32,6 +32,12 @@ public class VisualEffectManager : MonoBehaviour {
 	public const int DOUBLE_TAP_VISUAL = 27;
 	public const int UFO_SAVE_FIELD = 28;
 
+	public const int EFF_BANG_SMALL = EXP_THUMP;
+	public const int EFF_SIP_SK = EXP_BEEP;
+	public const int EFF_YAY_1 = EXP_FAB;
+	public const int EFF_YEAH = EXP_YEAH;
+	public const int EFF_YES_SC = EXP_ROCK_ON;
+
 	public const int LOC_ABOVE = 0;
 	public const int LOC_BELOW = 1;
 	
@@ -90,6 +96,41 @@ public class VisualEffectManager : MonoBehaviour {
 			
 
 		return t;
+	}
+
+	public GameObject Show(int type, Vector3 position)
+	{
+		return Show(type, position, Quaternion.identity, LOC_UNUSED);
+	}
+
+	public GameObject Show(int type, Vector3 position, Quaternion rotation, VisualEffectGroup group)
+	{
+		return Show(type, position, rotation, (int)group);
+	}
+
+	public GameObject Show(EFFECT type, Vector3 position, Quaternion rotation, int location)
+	{
+		return Show((int)type, position, rotation, location);
+	}
+
+	public GameObject Show(VisualEffectType type, Vector3 position, Quaternion rotation, VisualEffectGroup group)
+	{
+		return Show((int)type, position, rotation, (int)group);
+	}
+
+	public GameObject Show(UIEffectType type, Vector3 position, Quaternion rotation)
+	{
+		return Show((int)type, position, rotation, LOC_UNUSED);
+	}
+
+	public GameObject Show(CodAtlas type, Vector3 position, Quaternion rotation, RenderingLayers layer)
+	{
+		return Show((int)type, position, rotation, (int)layer);
+	}
+
+	public GameObject ShowAndPlayEZAnim(EFFECT type, Vector3 position, Quaternion rotation, int location)
+	{
+		return ShowAndPlayEZAnim((int)type, position, rotation, location);
 	}
 
 	/// <summary>

@@ -1,0 +1,6 @@
+public enum AdCompletionCode {
+	SUCCESS,
+	NOTHING_TO_SHOW,
+	NOT_READY,
+	INCOMPLETE
+}

@@ -1,0 +1,2 @@
+public class AnalyticsEvent : System.EventArgs {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of bonus pickup; its value is the pickup's sprite frame.
+/// </summary>
+public enum BonusType
+{
+}

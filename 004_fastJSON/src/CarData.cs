@@ -1,0 +1,2 @@
+// CarData is the older name of CarSpec.
+global using CarData = CarSpec;

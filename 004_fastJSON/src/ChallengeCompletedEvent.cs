@@ -1,0 +1,4 @@
+public class ChallengeCompletedEvent : AnalyticsEvent {
+	public string challengeId;
+	public bool firstSession;
+}

@@ -1,0 +1,3 @@
+public class CoinsEarnedMilestoneEvent : AnalyticsEvent {
+	public int totalCoinsEarned;
+}

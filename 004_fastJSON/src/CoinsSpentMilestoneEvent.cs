@@ -1,0 +1,3 @@
+public class CoinsSpentMilestoneEvent : AnalyticsEvent {
+	public int totalCoinsSpent;
+}

@@ -1,0 +1,6 @@
+public enum DialogResponse
+{
+	OK,
+	YES,
+	NO,
+}

@@ -1,0 +1,5 @@
+public enum GameMessages
+{
+	ChallengeStarted,
+	ChallengeEnded
+}

@@ -1,0 +1,4 @@
+public enum IAPProvider
+{
+	Store
+}

@@ -1,0 +1,3 @@
+public interface IAd_MoreGames : IAdNetwork {
+	void ShowMoreGames(string placement);
+}

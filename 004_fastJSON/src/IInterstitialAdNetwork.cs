@@ -1,0 +1,3 @@
+public interface IInterstitialAdNetwork : IAdNetwork {
+	void ShowInterstitial(AdCompletionDelegate callback, string placement);
+}

@@ -1,0 +1,3 @@
+public interface IVideoAdNetwork : IAdNetwork {
+	void ShowVideoAd(AdCompletionDelegate callback);
+}

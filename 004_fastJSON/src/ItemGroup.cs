@@ -1,0 +1,4 @@
+public static class ItemGroup
+{
+	public const int POWER = StoreTabs.Power;
+}

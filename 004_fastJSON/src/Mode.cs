@@ -1,0 +1,7 @@
+public enum Mode
+{
+	Normal = 0,
+	Infinite = 1,
+	Replay = 2,
+	Missions = Normal
+}

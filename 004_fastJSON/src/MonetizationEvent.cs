@@ -1,0 +1,4 @@
+public class MonetizationEvent : AnalyticsEvent {
+	public string action;
+	public int value;
+}

@@ -1,0 +1,6 @@
+public enum SpeedType
+{
+	Slow,
+	Normal,
+	Fast
+}

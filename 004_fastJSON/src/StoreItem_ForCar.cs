@@ -1,0 +1,30 @@
+/// <summary>
+/// A store entry selling a car: buying collects it; it can be bought once it is ready to collect.
+/// </summary>
+public class StoreItem_ForCar : StoreItem
+{
+	public StoreItem_ForCar(StoreItemData data) : base(data)
+	{
+		car = CarDefinitionMaster.GetCarDefById(data.carId);
+	}
+
+	public override bool unlocked
+	{
+		get { return car != null && (car.readyToCollect || car.pd.collected); }
+	}
+
+	public override bool owned
+	{
+		get { return car != null && car.pd.collected; }
+	}
+
+	public override void AddToPlayer()
+	{
+		car.Collect();
+	}
+
+	public override bool IsValid()
+	{
+		return car != null;
+	}
+}

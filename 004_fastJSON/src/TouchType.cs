@@ -1,0 +1,7 @@
+public enum TouchType
+{
+	NONE,
+	DOWN,
+	MOVE,
+	UP,
+}

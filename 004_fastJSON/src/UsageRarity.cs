@@ -1,0 +1,5 @@
+public enum UsageRarity
+{
+	Common,
+	Rare
+}

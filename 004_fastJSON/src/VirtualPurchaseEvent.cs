@@ -1,0 +1,6 @@
+public class VirtualPurchaseEvent : AnalyticsEvent {
+	public string itemId;
+	public int itemPrice;
+	public string inChallenge;
+	public int purchaseOrder;
+}

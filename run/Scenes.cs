@@ -1,0 +1,7 @@
+// One builder per scene and per prefab that the game loads by name; each creates only what the game's code looks up.
+public static class Scenes
+{
+	public static void RegisterAll()
+	{
+	}
+}
