@@ -3,5 +3,13 @@ public static class Scenes
 {
 	public static void RegisterAll()
 	{
+		PersistentPrefabs.Register();
+		LoadingScene.Register();
+		Menu2Scene.Register();
+		UnlimitedMenuScene.Register();
+		PlayScene.Register();
+		RestAreaScene.Register();
+		ShowRoomScene.Register();
+		CarRevealScene.Register();
 	}
 }

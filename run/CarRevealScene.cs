@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class CarRevealScene
+{
+	public static void Register()
+	{
+	}
+}

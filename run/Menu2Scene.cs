@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class Menu2Scene
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class PersistentPrefabs
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class PlayScene
+{
+	public static void Register()
+	{
+	}
+}

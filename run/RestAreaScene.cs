@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class RestAreaScene
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class ShowRoomScene
+{
+	public static void Register()
+	{
+	}
+}

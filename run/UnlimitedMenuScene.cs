@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class UnlimitedMenuScene
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,35 @@
+// Runs the game for the tests as the start does: the same builders and frame loop, one data folder per test run.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class TestGame
+{
+	public static readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	static TestGame()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+	}
+
+	// A fresh engine with every scene and prefab registered.
+	public static void Reset()
+	{
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+	}
+
+	// From the start to the main menu.
+	public static void Boot()
+	{
+		Reset();
+		EngineHost.LoadScene("Loading");
+		Assert(EngineHost.RunUntil(() => Application.loadedLevelName == "Menu2", 900), "Menu2 was not reached");
+	}
+
+	static void Assert(bool ok, string what)
+	{
+		if (!ok)
+			throw new Exception(what);
+	}
+}
