@@ -1,6 +1,7 @@
 // Runs the game for the tests as the start does: the same builders and frame loop, one data folder per test run.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 public static class TestGame
@@ -12,10 +13,14 @@ public static class TestGame
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
 	}
 
-	// A fresh engine with every scene and prefab registered.
+	// A fresh engine with every scene and prefab registered. The billing plug-in's static events outlive the engine
+	// here (a real run has one process per start), so the store controllers of earlier boots are unsubscribed.
 	public static void Reset()
 	{
 		EngineHost.Reset();
+		foreach (FieldInfo f in typeof(Unibiller).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+				f.SetValue(null, null);
 		Scenes.RegisterAll();
 	}
 

@@ -46,6 +46,7 @@ public class AmplitudeAndroid : MonoBehaviour
 	public static void UploadEvents()
 	{
 		if(Application.platform != RuntimePlatform.Android) return;
+        	ampAgent.CallStatic("uploadEvents");
 	}
 	
 	/// <summary>

@@ -12,9 +12,8 @@ public class CarFilter_Speed : CarFilter
 	{
 		try
 		{
-			// Enum.Parse is case-sensitive, and the filter string was lowercased, so names must
-			// match the enum's casing.
-			speedType = (SpeedType)Enum.Parse(typeof(SpeedType), speed);
+			// The filter string was lowercased, so the name is matched ignoring case.
+			speedType = (SpeedType)Enum.Parse(typeof(SpeedType), speed, true);
 		}
 		catch(Exception e)
 		{

@@ -128,7 +128,7 @@ public class ChallengeTilesLoader : MonoBehaviour {
 		ins.listCamera.tweenTarget = listDistance * currentPanelIndex;
 
 		Debug.Log ("switcing to panel " + currentPanelIndex);
-		dots [currentPanelIndex].Play ("scale down");
+		dots [currentPanelIndex].Play ("scale down", false);
 	}
 
 	public static void RepositionList(Vector3 position)
@@ -199,7 +199,7 @@ public class ChallengeTilesLoader : MonoBehaviour {
 		for(int i = 0 ; i < nbPanels; ++i )
 			dots[i].Play("scale down", true, true);
 
-		dots[currentPanelIndex].Play("scale down");
+		dots[currentPanelIndex].Play("scale down", false, true);
 	}
 
 	public static void ShowGrid ()

@@ -47,13 +47,14 @@ public class ChartboostController : AdNetwork, IInterstitialAdNetwork, IAd_MoreG
 
 	
 	/// <summary>
-	/// Only the two failure handlers are subscribed; the other did* methods are never attached
-	/// here.
+	/// Only the two failure handlers and the interstitial shown handler are subscribed; the other
+	/// did* methods are never attached here.
 	/// </summary>
 	void OnEnable()
 	{
 		Chartboost.CBManager.didFailToLoadMoreAppsEvent += didFailToLoadMoreAppsEvent;
 		Chartboost.CBManager.didFailToLoadInterstitialEvent += didFailToLoadInterstitialEvent;
+		Chartboost.CBManager.didShowInterstitialEvent += didShowInterstitialEvent;
 
 	}
 	
@@ -64,6 +65,7 @@ public class ChartboostController : AdNetwork, IInterstitialAdNetwork, IAd_MoreG
 		
 		Chartboost.CBManager.didFailToLoadMoreAppsEvent -= didFailToLoadMoreAppsEvent;
 		Chartboost.CBManager.didFailToLoadInterstitialEvent -= didFailToLoadInterstitialEvent;
+		Chartboost.CBManager.didShowInterstitialEvent -= didShowInterstitialEvent;
 	}
 	
 	void didFailToLoadMoreAppsEvent( Chartboost.CBManager.CBImpressionError error )

@@ -195,6 +195,7 @@ public class DialogHelper : MonoBehaviour
     /// </summary>
     public void CallIn (DialogResponseDelegate callback, bool animate)
     {
+    	this.callback = callback;
     	DialogManager.OnCallIn(this);
     	if(animate)
     	{

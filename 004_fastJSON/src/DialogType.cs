@@ -1,5 +1,5 @@
 /// <summary>
-/// NONE comes first, so a dialog that never sets its type (the showroom car picker) has no
+/// NONE comes first, so a dialog whose type is never set (in the scene or by Show) has no
 /// buttons for Back to press.
 /// </summary>
 public enum DialogType

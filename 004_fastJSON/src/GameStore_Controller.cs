@@ -204,7 +204,7 @@ public class GameStore_Controller : MonoBehaviour {
 		}
 		else
 		{
-			AnalyticsComponent.IAP(iap.data.iapItemId, iap.data.price, "amazon", System.Guid.NewGuid().ToString());
+			AnalyticsComponent.IAP(iap.data.iapItemId, iap.data.price, AppSettings.StoreString, System.Guid.NewGuid().ToString());
 		}
 		
 		// Only non-consumables are marked owned; consumables may be bought again.

@@ -281,7 +281,7 @@ public class InitializationManager : MonoBehaviour {
 
 		SetInitMessage("Live Tile");
 		yield return null;
-		Debug.Log("Persistent object: Store Controller");
+		Debug.Log("Persistent object: Live Tile");
 		GameObject goLiveTile = Instantiate( prefabLiveTile) as GameObject;
 		goLiveTile.transform.parent = persObject.transform;
 		yield return new WaitForSeconds(0.1f);
@@ -334,7 +334,7 @@ public class InitializationManager : MonoBehaviour {
 		goObjectPool.transform.parent = persObject.transform;
 		persObject.AddComponent<CarObjectPool>();
 
-		Debug.Log("Persistent object: Store Controller");
+		Debug.Log("Persistent object: Live Tile");
 		GameObject goLiveTile = Instantiate( prefabLiveTile) as GameObject;
 		goLiveTile.transform.parent = persObject.transform;
 

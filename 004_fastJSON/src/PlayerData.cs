@@ -461,6 +461,8 @@ public class PlayerData
     public void prepareDataStore() {
         Debug.Log("Preparing player data store");
         newPlayer = false;
+        // The masters load the items again after this, so the cached cash entry would be stale.
+        cashItemData = null;
 
         // Each LoadOrSet returns the stored value or stores and returns the default, so the key
         // exists afterwards.

@@ -41,7 +41,7 @@ public class PowerManager : MonoBehaviour
             // The simulation stays paused until either answer. Only YES opens the store's power
             // group, and no charge is spent here.
             SceneGameManager.i.PauseSimulation();
-            DialogHelper.ShowDialog("2tap", new string[]{ ScriptLocalization.Dialog_2Tap_NoMore, ScriptLocalization.Dialog_ButtonYes, ScriptLocalization.Dialog_ButtonNo }, DialogType.YESNO, delegate(DialogResponse response) {
+            DialogHelper.ShowDialog("2tap", new string[]{ ScriptLocalization.Dialog_2Tap_NoMore, null, ScriptLocalization.Dialog_ButtonYes, ScriptLocalization.Dialog_ButtonNo }, DialogType.YESNO, delegate(DialogResponse response) {
                 SceneGameManager.i.ResumeSimulation();
 
                 if(response == DialogResponse.YES)

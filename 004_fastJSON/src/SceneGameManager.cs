@@ -23,7 +23,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
     static string[] vehicleTags = new string[] { "Tram", "Car"};
     static int[] cashMilestones = new int[] { 1000, 2000, 5000, 10000, 20000, 50000, 100000, 200000, 500000, 1000000 };
     static int[] lostMilestones = new int[] { 1, 3, 5, 10, 20, 50, 100, 200, 500, 1000, 5000, 10000 };
-    static int[] challengePlayedGroups = new int[] { 0, 5, 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000, 20000, 50000, 10000 };
+    static int[] challengePlayedGroups = new int[] { 0, 5, 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000, 20000, 50000, 100000 };
     static int[] challengeCompletedGroups = new int[] { 0, 1, 2, 5, 10, 15, 20, 25, 30, 35, 40, 45, 50, 70, 100, 120, 150, 175, 200 };
     //----------------------
 
@@ -822,7 +822,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
     protected IEnumerator RemoveCrashedCarsWithUFO()
     {
         yield return new WaitForSeconds(1);
-        panelBigUFO.SetActive(false);
+        panelBigUFO.SetActive(true);
 
         yield return new WaitForSeconds(1);
         SolvaRaAudioManager.PlayTeleport();
@@ -910,7 +910,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
                 PlayerData.i.incStat(StatType.STARS_COLLECTED, starsDiff);
 
             {
-                challenge.mpd.starsEarned = challenge.StarsEarned(score);
+                challenge.mpd.starsEarned = Mathf.Max(challenge.mpd.starsEarned, challenge.StarsEarned(score));
 
                 if (GameSetup.playMode == Mode.Normal)
                 {
@@ -1269,6 +1269,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
             {
                 if (CarFactory.injectCar(cData.assassinCar, true, null) == true)
                 {
+                    injectSuccesseful = true;
                     carsOnTheRoad++;
                     opposingCarsCounter += dataOpposingCarPerTarget;
                 }
@@ -1277,6 +1278,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
 			{
                 if (CarFactory.injectCar(challengeCars.availableCars, true, null) == true)
                 {
+                    injectSuccesseful = true;
                     carsOnTheRoad++;
                     opposingCarsCounter--;
                 }

@@ -24,6 +24,7 @@ public class ShowRoomManager : MonoBehaviour, ISceneRoot {
 	public UILabel carDescription_Details;
 	public ShowRoomButton carDescription_ButtonUpgrade;
 	public ShowRoomButton carDescription_ButtonShowRoom;
+	public GameObject goTutorial;
 
 	public float pageWidth = 1400;
 	public int nbPages = 1;
@@ -48,6 +49,8 @@ public class ShowRoomManager : MonoBehaviour, ISceneRoot {
 	{
 		ins = this;
 		visible = true;
+		// Taken while every car is still active: the picker dialog's cars hide with it in its Start.
+		cars = GetComponentsInChildren<ShowRoomCar>();
 	}
 
 	/// <summary>
@@ -62,7 +65,6 @@ public class ShowRoomManager : MonoBehaviour, ISceneRoot {
 		stateCarSelected = new ShowRoomManager_CarSelected(this);
 		stateScrolling = new ShowRoomManager_Scrolling(this);
 
-		cars = GetComponentsInChildren<ShowRoomCar>();
 		UpdateAllCars();
 
 		ShowRoomCameraController.Init(carCamera, pageWidth, nbPages);
@@ -77,6 +79,10 @@ public class ShowRoomManager : MonoBehaviour, ISceneRoot {
 
 		SolvaRaAudioManager.StopBackgroundMusic();
 		SolvaRaAudioManager.PlayShowroomBackground(true);
+
+		// The first visit shows how the club works, once.
+		goTutorial.SetActive(!PlayerData.i.showroomTutorialShown);
+		PlayerData.i.showroomTutorialShown = true;
 
 		GoToState(stateInit);
 	}
@@ -126,10 +132,27 @@ public class ShowRoomManager : MonoBehaviour, ISceneRoot {
 	#endregion
 
 	#region INPUT
+	/// <summary>
+	/// The state a touch or button goes to: none while a dialog is over the club, and the first one
+	/// on a first visit only closes the tutorial.
+	/// </summary>
+	FSMState InputState()
+	{
+		if(states.Count == 0 || DialogManager.IsDialogVisible())
+			return null;
+		if(goTutorial.activeSelf)
+		{
+			goTutorial.SetActive(false);
+			return null;
+		}
+		return states.Peek();
+	}
+
 	void Fire(Dictionary<FSMState, System.Action> table)
 	{
 		System.Action handler;
-		if(states.Count > 0 && table.TryGetValue(states.Peek(), out handler))
+		FSMState top = InputState();
+		if(top != null && table.TryGetValue(top, out handler))
 			handler();
 	}
 
@@ -163,14 +186,23 @@ public class ShowRoomManager : MonoBehaviour, ISceneRoot {
 	public void OnBackgroundSwipe(int direction)
 	{
 		System.Action<int> handler;
-		if(states.Count > 0 && onBackgroundSwipe.TryGetValue(states.Peek(), out handler))
+		FSMState top = InputState();
+		if(top != null && onBackgroundSwipe.TryGetValue(top, out handler))
 			handler(direction);
 	}
 
 	public void OnCarTap(ShowRoomCar car)
 	{
+		// While the replace dialog is up, a tap on one of its showroom cars picks the car to replace.
+		if(DialogManager.IsDialogVisible())
+		{
+			if(car.location == ShowRoomCar.Location.InShowRoom && car.carDef != null)
+				DialogSelectShowroomCar.CarSelected(car.carDef);
+			return;
+		}
 		System.Action<ShowRoomCar> handler;
-		if(states.Count > 0 && onCarTap.TryGetValue(states.Peek(), out handler))
+		FSMState top = InputState();
+		if(top != null && onCarTap.TryGetValue(top, out handler))
 			handler(car);
 	}
 

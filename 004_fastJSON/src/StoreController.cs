@@ -73,7 +73,7 @@ public class StoreController : MonoBehaviour {
     public void WatchVideo_Ask() {
         if(AdController.IsVideoAdAvailable()) {
             int coins = Globals.Data.coinsForVideo;
-            DialogHelper.ShowDialog("rest area", new string[]{StringExtensions.Format(ScriptLocalization.WatchVideo_Ask_Message, coins), string.Empty, ScriptLocalization.WatchVideo_Ask_Yes, ScriptLocalization.Dialog_ButtonYes}, DialogType.YESNO, R => {
+            DialogHelper.ShowDialog("rest area", new string[]{StringExtensions.Format(ScriptLocalization.WatchVideo_Ask_Message, coins), string.Empty, ScriptLocalization.WatchVideo_Ask_Yes, ScriptLocalization.Dialog_ButtonNo}, DialogType.YESNO, R => {
                 if(R==DialogResponse.YES) {
                     WatchVideo_ShowVideo();
                 }

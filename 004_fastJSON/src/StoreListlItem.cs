@@ -155,6 +155,7 @@ public class StoreListlItem : MonoBehaviour {
             // single consumables
             goSoldStamp.SetActive(false);
             progressBar.gameObject.SetActive(false);
+            labelPrice.gameObject.SetActive(true);
             labelPrice.text = item.data.price.ToString();
             labelOwned.gameObject.SetActive(true);
             labelOwned.text = StringExtensions.Format(ScriptLocalization.Store_OwnedLabel, item.item.pd.quantity);

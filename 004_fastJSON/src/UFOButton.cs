@@ -69,7 +69,7 @@ public class UFOButton : MonoBehaviour {
 		if (itemUfo.pd.quantity <= 0) {
 			// With none left the game pauses under a store prompt and resumes whatever the answer.
 			SceneGameManager.i.PauseSimulation();
-			DialogHelper.ShowDialog("ufo", new string[] { ScriptLocalization.UFO_AskForIAP, ScriptLocalization.Dialog_ButtonYes, ScriptLocalization.Dialog_ButtonNo }, DialogType.YESNO, delegate(DialogResponse response) {
+			DialogHelper.ShowDialog("ufo", new string[] { ScriptLocalization.UFO_AskForIAP, null, ScriptLocalization.Dialog_ButtonYes, ScriptLocalization.Dialog_ButtonNo }, DialogType.YESNO, delegate(DialogResponse response) {
 				SceneGameManager.i.ResumeSimulation();
 				if (response == DialogResponse.YES) {
 					SceneTransitions.ToStore(SceneGameManager.i, StoreTabs.Power);
