@@ -1,7 +1,9 @@
 using Xunit;
 
+// One collection, so that the tests share one engine in one order.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+[Collection("Game")]
 public class ChallengeRulesTests
 {
 	[Fact]

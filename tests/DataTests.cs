@@ -6,6 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // Game data and player progress: the masters' loading, the save and its reload, the unlock rules, cash.
+[Collection("Game")]
 public class DataTests
 {
 	static readonly string dataPath;

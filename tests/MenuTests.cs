@@ -4,6 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class MenuTests
 {
 	// Job: the title's Play, a mission pack, then an unlocked challenge tile: Play is loaded with that challenge.

@@ -12,6 +12,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class ServicesTests
 {
 	static string Logged(Action run)

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class ShowroomTests
 {
 	static CarDefinition Car(string id)

@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class StartupTests
 {
 	// From "Loading" to "Menu2": the data is loaded, every persistent manager lives under the persistent root, and the

@@ -7,6 +7,7 @@ using I2.Loc;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class StoreTests
 {
 	// The menu's HUD store button (it opens the store's default list, 2); runs until the store has shown its first tab.

@@ -30,6 +30,10 @@ public static class TestGame
 		Reset();
 		EngineHost.LoadScene("Loading");
 		Assert(EngineHost.RunUntil(() => Application.loadedLevelName == "Menu2", 900), "Menu2 was not reached");
+		// The same traffic on every run: a challenge with no seed of its own would take the clock's.
+		foreach (Challenge c in ChallengeMaster.allChallenges)
+			if (c.data.seed == -1)
+				c.data.seed = 1;
 	}
 
 	static void Assert(bool ok, string what)

@@ -41,15 +41,14 @@ public class EventManager : MonoBehaviour {
 		}
 
 		// In Infinite mode, the spacing of the last two points repeats the last point up to score
-		// 1000. For example, points at 100 and 150 add copies at 150, 200, …, 950. The first copy
-		// duplicates the existing last point's score.
+		// 1000. For example, points at 100 and 150 add copies at 200, 250, …, 950.
 		if(eventPoints.Count >= 2 && GameSetup.playMode == Mode.Infinite){
 			EventPoint lastEvent = eventPoints[eventPoints.Count-1];
 			int lastIndex = lastEvent.score;
 			//Use the distance between the last event and the previous one to project into the future.
 			int diff = lastIndex - eventPoints[eventPoints.Count - 2].score;
 			if(diff > 0){
-				for(int i=lastIndex; i < 1000; i += diff){
+				for(int i=lastIndex+diff; i < 1000; i += diff){
 					eventPoints.Add (lastEvent.Clone(i, gameObject));
 				}
 			}

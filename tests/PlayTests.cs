@@ -1,0 +1,486 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The Play scene from the start, played as a player would: challenges are started as the menu tile starts them,
+// dialogs are answered with their buttons, cars are touched through the EZ GUI input delegate and Back is Escape.
+[Collection("Game")]
+public class PlayTests
+{
+	// Save to the win: the player lets one road go at a time. The win saves the stars and the coins, unlocks what the
+	// completed count unlocks, reveals the car the stars made ready and offers the next challenge.
+	[Fact]
+	public void SaveWonBySavingCarsSavesProgressAndOffersTheNext()
+	{
+		Boot();
+		Challenge chal = ChallengeMaster.GetChallengeById("w0-1");
+		Challenge next = ChallengeMaster.GetNextChallenge(chal);
+		foreach (Challenge c in ChallengeMaster.allChallenges)
+			c.mpd.starsEarned = 0;
+		next.mpd.forceUnlocked = false;
+		ItemMaster.GetItemById("double-coins").pd.unlocked = false;
+		PlayerData.i.GetStat(StatType.STARS_COLLECTED).SetTotal(3);
+		CarDefinitionMaster.GetCarDefById("v-moto").pd.collected = false;
+		int cash = PlayerData.i.currentCash;
+		PreviewLabs.PlayerPrefs.DeleteKey("challengePlayerData");
+
+		SceneGameManager game = Start(chal);
+		List<string> countdown = new List<string>();
+		Assert.True(Until(() => {
+			Cop();
+			if (Find("countdown/text") != null && !countdown.Contains(Find("countdown/text").GetComponent<UILabel>().text))
+				countdown.Add(Find("countdown/text").GetComponent<UILabel>().text);
+			return game.state != 0;
+		}, 120));
+		Assert.True(countdown.Count >= 3 && countdown.All(n => int.Parse(n) >= 1 && int.Parse(n) <= 5));
+		Assert.Equal(SceneGameManager.STATE_GAMEOVER_UI, game.state);
+		Assert.InRange((int)PlayerData.i.currentSaveScore, 15, 17);
+		Assert.Equal(3, chal.mpd.starsEarned);
+		Assert.True(next.IsUnlocked());
+		Assert.True(ItemMaster.GetItemById("double-coins").unlocked);
+		int collected = (int)PlayerData.i.GetStat(StatType.CASH_EARNED).currentGameValue;
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<NewCarAnimation>() != null, 6));
+		Assert.Equal(3, SolvaRaJSON.ToObject<Dictionary<string, MissionPlayerData>>(PreviewLabs.PlayerPrefs.GetString("challengePlayerData"))["w0-1"].starsEarned);
+		Answer("button ok");
+		Assert.True(Until(() => Find("button next level") != null && Find("money value") != null, 10));
+		EngineHost.RunSeconds(4f);
+		Assert.InRange(int.Parse(Find("money value").GetComponent<UILabel>().text), collected - 5, collected);
+		Assert.NotNull(Find("cleared"));
+		Assert.Equal(3, Enumerable.Range(1, 3).Count(n => Find("star " + n) != null));
+		Assert.True(CarDefinitionMaster.GetCarDefById("v-moto").pd.collected);
+		Assert.True(PlayerData.i.currentCash - cash >= 14 * Globals.Data.moneyPerSave);
+		Assert.Equal(PlayerData.i.currentCash - cash, (int)PlayerData.i.GetStat(StatType.CASH_EARNED).currentGameValue);
+
+		Click("button next level");
+		Assert.NotSame(game, Playing());
+		Assert.Same(next, GameSetup.chal);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// A crash ends a Save game: the certificate buys a rescue by the big UFO, the next crash with none left ends it.
+	[Fact]
+	public void CollisionEndsSaveAfterTheInsuranceRescue()
+	{
+		Boot();
+		Give("insurance-certificate", 1);
+		ItemMaster.GetItemById("insurance-certificate").pd.tutorialShown = true;
+		PlayerData.i.GetStat(StatType.CHALLENGES_PLAYED).SetTotal(99999);
+		List<int> milestones = new List<int>();
+		GameObject.Find("persistent objects").GetComponent<AnalyticsComponent>().onChallengesPlayedMilestone += e => milestones.Add(e.challengesPlayed);
+		Challenge chal = ChallengeMaster.GetChallengeById("w0-2");
+		chal.mpd.starsEarned = 0;
+		SceneGameManager game = Start(chal);
+
+		Block();
+		Assert.True(Until(() => game.state == SceneGameManager.STATE_INSURANCE && Find("dialog insurance/button yes") != null, 5));
+		Assert.True(SceneGameManager.simulationPaused);
+		Answer("button yes");
+		Assert.True(Until(() => Find("Big UFO Panel") != null, 2));
+		Assert.True(Until(() => game.state == 0 && !SceneGameManager.activeCars.Any(c => c.crashed), 6));
+		Assert.Equal(0, ItemMaster.GetItemById("insurance-certificate").pd.quantity);
+
+		Block();
+		Assert.True(Until(() => game.state == SceneGameManager.STATE_GAMEOVER_UI, 4));
+		Assert.True(Until(() => Find("failed") != null, 6));
+		Assert.Equal(0, chal.mpd.starsEarned);
+		Assert.Contains(100000, milestones);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Survival scores the seconds survived and ends won at the third goal.
+	[Fact]
+	public void SurvivalEndsWonAfterSurvivingTheLastGoal()
+	{
+		Boot();
+		Challenge chal = ChallengeMaster.GetChallengeById("w0-3");
+		CarDefinitionMaster.GetCarDefById("v-moto").Collect();
+		SceneGameManager game = Start(chal);
+		Assert.True(Until(() => { Cop(); return game.state != 0; }, 90));
+		Assert.Equal(SceneGameManager.STATE_GAMEOVER_UI, game.state);
+		Assert.Equal("1:00", Results());
+		Assert.Equal(3, chal.mpd.starsEarned);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Crash counts explosions until the timer runs out (or the last goal is reached); a worse win keeps the stars.
+	[Fact]
+	public void CrashCountsExplosionsUntilTheTimerEnds()
+	{
+		Boot();
+		Challenge chal = ChallengeMaster.GetChallengeById("w1-1");
+		chal.mpd.starsEarned = 3;
+		Give("double-tap", 6);
+		SceneGameManager game = Start(chal);
+		UILabel timer = Find("label timer").GetComponent<UILabel>();
+		for (int n = 0; n < 6; n++)
+		{
+			Car car = Wait(c => !c.crashed);
+			DoubleTap(car);
+			Assert.False(car.gameObject.activeSelf);
+		}
+		Assert.StartsWith("0:", timer.text);
+		Assert.True(Until(() => game.state != 0, 70));
+		Assert.True(PlayerData.i.GetStat(StatType.CASH_EARNED).currentGameValue >= 6 * Globals.Data.moneyPerExplosion_Normal);
+		int score = (int)PlayerData.i.GetStat(StatType.CARS_EXPLODED).currentGameValue;
+		Assert.Equal(score < chal.data.goals[2], timer.text == "0:00");
+		Assert.Equal(score.ToString(), Results());
+		Assert.Equal(3, chal.mpd.starsEarned);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Assassin counts the targets blown up and ends the moment a target escapes; a wave event adds its cars, no more.
+	[Fact]
+	public void AssassinEndsWhenATargetEscapes()
+	{
+		Boot();
+		Challenge chal = ChallengeMaster.GetChallengeById("w1-3");
+		chal.data.events = "0 | Wave 2";
+		Give("double-tap", 1);
+		SceneGameManager game = Start(chal);
+		chal.data.events = "";
+		Until(() => {
+			foreach (Car c in OnScreen(c => c.type == "v-moto" && ItemMaster.GetItemById("double-tap").pd.quantity > 0))
+				DoubleTap(c);
+			return game.state != 0;
+		}, 5);
+		Assert.InRange(PlayerData.i.GetStat(StatType.CARS_SEEN).currentGameValue, 3, 8);
+		Assert.True(Until(() => game.state != 0, 60));
+		Assert.NotEqual("0", Results());
+		Assert.Equal(chal.StarsEarned(int.Parse(Results())), chal.mpd.starsEarned);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Destroy counts only the target's explosions, which a double-tap cannot cause.
+	[Fact]
+	public void DestroyCountsOnlyTheTargetsExplosions()
+	{
+		Boot();
+		Give("double-tap", 2);
+		CarDefinitionMaster.GetCarDefById("v-moto").Collect();
+		SceneGameManager game = Start(ChallengeMaster.GetChallengeById("w1-4"));
+		Car target = Wait(c => c.type == "v-moto");
+		DoubleTap(target);
+		Assert.True(target.gameObject.activeSelf);
+		Assert.Equal(1, ItemMaster.GetItemById("double-tap").pd.quantity);
+		DoubleTap(Wait(c => c.type != "v-moto"));
+		Assert.Equal("0", Find("label score").GetComponent<UILabel>().text);
+		int exploded = 0;
+		List<Car> wrecks = new List<Car>();
+		Assert.True(Until(() => {
+			Stall(c => c.type == "v-moto");
+			exploded += wrecks.Count(c => !c.crashed || !SceneGameManager.activeCars.Contains(c));
+			wrecks = SceneGameManager.activeCars.Where(c => c.type == "v-moto" && c.crashed).ToList();
+			return game.state != 0;
+		}, 62));
+		Assert.Equal(exploded.ToString(), Results());
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// A tap stops a car and a second one lets it go; a swipe gets a stopped car up to speed at once; a double-tap
+	// saves it while the items last, then asks for more.
+	[Fact]
+	public void TapsStopAndRestartSwipesSpeedUpDoubleTapsSave()
+	{
+		Boot();
+		Give("double-tap", 1);
+		Start(ChallengeMaster.GetChallengeById("w0-2"));
+		Car car = Wait(c => Axis(c) == 0 && c.segment.name.EndsWith(" in") && c.segmentDistanceCovered < 2f);
+		Tap(car);
+		Assert.True(car.IsStopped());
+		EngineHost.RunSeconds(0.4f);
+		Assert.Equal(0f, car.scalarVelocity);
+		Vector3 at = car.transform.position;
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal(at, car.transform.position);
+		Tap(car);
+		EngineHost.RunSeconds(0.4f);
+		Assert.False(car.IsStopped());
+		Assert.InRange(car.scalarVelocity, 0.1f, car.intrinsicScalarSpeed * 0.5f);
+
+		Tap(car);
+		EngineHost.RunSeconds(0.4f);
+		float swiped = PlayerData.i.GetStat(StatType.CAR_SWIPED).currentGameValue;
+		Swipe(car);
+		EngineHost.RunSeconds(0.3f);
+		Assert.Equal(car.intrinsicScalarSpeed, car.scalarVelocity);
+		Assert.Equal(swiped + 1, PlayerData.i.GetStat(StatType.CAR_SWIPED).currentGameValue);
+
+		float saved = PlayerData.i.currentSaveScore;
+		DoubleTap(car);
+		Assert.Equal(0, ItemMaster.GetItemById("double-tap").pd.quantity);
+		Assert.True(Until(() => !car.gameObject.activeSelf, 1));
+		Assert.True(PlayerData.i.currentSaveScore > saved);
+		DoubleTap(Wait(c => c.segment.name.EndsWith(" in")));
+		Assert.True(SceneGameManager.simulationPaused && Find("dialogs/dialog 2tap") != null);
+		Answer("button no");
+		Assert.False(SceneGameManager.simulationPaused);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Back pauses and resumes; the pause panel switches the music, shows the help, restarts and quits to the menu.
+	[Fact]
+	public void PausePanelResumesHelpsRestartsAndQuits()
+	{
+		Boot();
+		PlayerData.i.musicActive = true;
+		SceneGameManager game = Start(ChallengeMaster.GetChallengeById("w0-2"));
+		Car car = Wait(c => true);
+		Back();
+		Assert.True(SceneGameManager.simulationPaused && Find("pause/panel") != null && car.rigidbody.isKinematic);
+		Vector3 at = car.transform.position;
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(at, car.transform.position);
+		for (int n = 0; n < 6 && PlayerData.i.musicActive; n++)
+			Click("pause/music on");
+		Assert.True(Find("pause/music off") != null && !SolvaRaAudioManager.ins.backgroundMusic.isPlaying);
+		Click("pause/music off");
+		Assert.True(PlayerData.i.musicActive && SolvaRaAudioManager.musicVolume == 1f && Find("pause/music on") != null);
+		Back();
+		Assert.False(SceneGameManager.simulationPaused);
+		Assert.True(Until(() => Find("pause/panel") == null, 2));
+
+		Back();
+		Click("pause/panel/button help");
+		Assert.True(SceneGameManager.simulationPaused && Find("dialogs/dialog controls tutorial") != null);
+		Assert.True(Until(() => !SceneGameManager.simulationPaused && Find("pause/panel") == null, 3));
+
+		Back();
+		Click("pause/panel/button restart");
+		Assert.NotSame(game, Playing());
+		Back();
+		Click("pause/panel/button quit");
+		Assert.True(Until(() => Application.loadedLevelName == "Menu2", 5));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// The endless game on a map: scored as its type, ended by a crash, counted as an unlimited game; quitting goes back
+	// to the endless menu.
+	[Fact]
+	public void EndlessGameEndsOnACrashAndQuitsToTheEndlessMenu()
+	{
+		Boot();
+		float played = PlayerData.i.GetStat(StatType.UNLIMITED_PLAYED).totalValue;
+		SceneTransitions.StartUnlimitedGame(LevelData.Level.Freeway);
+		SceneGameManager game = Playing();
+		Assert.Equal(Mode.Infinite, GameSetup.playMode);
+		Assert.Null(Find("star bar"));
+		Block();
+		Assert.True(Until(() => game.state == SceneGameManager.STATE_GAMEOVER_UI, 40));
+		Assert.Equal(played + 1, PlayerData.i.GetStat(StatType.UNLIMITED_PLAYED).totalValue);
+		Assert.Equal(((int)PlayerData.i.currentSaveScore).ToString(), Results());
+		Assert.True(Until(() => Find("button menu") != null, 8));
+		Click("button menu");
+		Assert.True(Until(() => Application.loadedLevelName == "UnlimitedMenu", 5));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// The rules the modes rest on: cars come in at the entrances, one at a time per entrance, and the car filter and
+	// events strings are read as the challenge data writes them.
+	[Fact]
+	public void InjectionCarFiltersAndEventsFollowTheChallengeData()
+	{
+		Boot();
+		CarDefinitionMaster.GetCarDefById("v-moto").pd.collected = false;
+		SceneGameManager game = Start(ChallengeMaster.GetChallengeById("w0-2"));
+		List<Car> before = SceneGameManager.activeCars.ToList();
+		int injected = 0;
+		Assert.True(Until(() => {
+			foreach (Car c in SceneGameManager.activeCars.Where(c => !before.Contains(c)))
+			{
+				injected++;
+				Assert.Contains(c.segment, RoadSystem.current.startingSegments);
+				Assert.InRange(c.segmentDistanceCovered, 0f, 0.4f);
+				Assert.DoesNotContain(SceneGameManager.activeCars, o => o != c && o.segment == c.segment && o.segmentDistanceCovered < 1.1f);
+			}
+			before = SceneGameManager.activeCars.ToList();
+			return injected >= 10 || game.state != 0;
+		}, 30));
+
+		ChallengeCarFilter filter = new ChallengeCarFilter("Tag common 2; car v-moto; forcecar v-moto 0.5; speed fast");
+		Assert.Equal(5, filter.availableCars.Count(c => c.data.carId == "v-moto"));
+		Assert.True(filter.availableCars.Count(c => c.data.carId == "v-beetle") >= 21);
+		Assert.All(filter.availableCars, c => Assert.Equal(InjectionType.Random, c.data.injectionType));
+		Assert.StartsWith("[Speed Fast", new CarFilter_Speed("fast").ToString());
+		Assert.Null(CarFilter.FromString("tag"));
+
+		EventManager.ins.Init("5 | Convoy 2 | Wave;oops | nothing;;12 | Warn 1");
+		Assert.Equal(new[] { 5, 12 }, EventManager.GetEventPoints().Select(p => p.score));
+		Assert.Equal(2, EventManager.GetEventPoints()[0].possibleEvents.Count);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// From the start to the menu, without the special cars that earlier games may have given.
+	static void Boot()
+	{
+		TestGame.Boot();
+		switchAt = 0f;
+		foreach (CarDefinition car in CarDefinitionMaster.allCarsList.Where(c => !string.IsNullOrEmpty(c.data.powerId)))
+			car.pd.collected = false;
+	}
+
+	static SceneGameManager Start(Challenge chal)
+	{
+		SceneTransitions.StartGame(chal);
+		return Playing();
+	}
+
+	// The game the scene just loaded, once its start dialogs are answered.
+	static SceneGameManager Playing()
+	{
+		Assert.True(Until(() => Application.loadedLevelName == "Play" && SceneGameManager.i != null && SceneGameManager.i.state == SceneGameManager.STATE_PREGAME, 20));
+		Assert.True(Until(() => SceneGameManager.i.state == 0, 20));
+		return SceneGameManager.i;
+	}
+
+	// Runs frames, answering OK to what the game says and No to what it offers, until the condition holds.
+	static bool Until(Func<bool> cond, float seconds)
+	{
+		for (int f = 0; f < seconds / EngineHost.frameTime; f++)
+		{
+			if (cond())
+				return true;
+			Answer("button ok");
+			Answer("button no");
+			EngineHost.Frame();
+		}
+		return cond();
+	}
+
+	// Answers the open dialog, or closes the new-car reveal, with that button.
+	static void Answer(string button)
+	{
+		foreach (DialogHelper d in UnityEngine.Object.FindObjectsOfType<DialogHelper>())
+			if (d.transform.Find(button) != null && d.transform.Find(button).gameObject.activeInHierarchy)
+			{
+				Click(d.transform.Find(button).gameObject);
+				EngineHost.RunSeconds(0.5f);
+				return;
+			}
+		if (Find("CarReveal/" + button) != null)
+			Click("CarReveal/" + button);
+	}
+
+	// The score on the results screen, once the game-over sequence shows it.
+	static string Results()
+	{
+		Assert.True(Until(() => Find("score value") != null, 12));
+		return Find("score value").GetComponent<UILabel>().text;
+	}
+
+	static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path.Split('/')[0]);
+		if (go != null && path.Contains('/'))
+		{
+			Transform t = go.transform.Find(path.Substring(path.IndexOf('/') + 1));
+			go = t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+		}
+		return go;
+	}
+
+	static void Click(string path) { Click(Find(path)); }
+
+	static void Click(GameObject go)
+	{
+		go.SendMessage("OnClick");
+		EngineHost.Frame();
+	}
+
+	static void Back()
+	{
+		Input.QueueKeyDown(KeyCode.Escape);
+		EngineHost.Frame();
+	}
+
+	static void Give(string itemId, int quantity)
+	{
+		ItemPlayerData pd = ItemMaster.GetItemById(itemId).pd;
+		pd.unlocked = true;
+		pd.SetQuantity(quantity);
+	}
+
+	static Car[] OnScreen(Func<Car, bool> fits)
+	{
+		return SceneGameManager.activeCars.Where(c => Mathf.Abs(c.transform.position.x) < 6.4f && Mathf.Abs(c.transform.position.y) < 3.84f && fits(c)).ToArray();
+	}
+
+	static Car Wait(Func<Car, bool> fits)
+	{
+		Assert.True(Until(() => OnScreen(fits).Length > 0, 30));
+		return OnScreen(fits)[0];
+	}
+
+	static void Touch(POINTER_INFO.INPUT_EVENT evt, Vector3 world)
+	{
+		POINTER_INFO p = new POINTER_INFO();
+		p.evt = evt;
+		p.devicePos = Camera.allCameras[0].WorldToScreenPoint(world);
+		UIManager.DeliverTouch(p);
+	}
+
+	static void Tap(Car car)
+	{
+		Touch(POINTER_INFO.INPUT_EVENT.PRESS, car.transform.position);
+		Touch(POINTER_INFO.INPUT_EVENT.RELEASE, car.transform.position);
+	}
+
+	static void DoubleTap(Car car)
+	{
+		Tap(car);
+		EngineHost.Frame();
+		Tap(car);
+		EngineHost.Frame();
+	}
+
+	static void Swipe(Car car)
+	{
+		Touch(POINTER_INFO.INPUT_EVENT.PRESS, car.transform.position);
+		Touch(POINTER_INFO.INPUT_EVENT.DRAG, car.transform.position + new Vector3(2f, 0f, 0f));
+		Touch(POINTER_INFO.INPUT_EVENT.RELEASE, car.transform.position + new Vector3(2f, 0f, 0f));
+	}
+
+	// A bad player: stops the cars that reach the middle of the crossing, until the other road runs into one.
+	static void Block()
+	{
+		Assert.True(Until(() => { Stall(c => true); return SceneGameManager.i.state != 0; }, 60));
+	}
+
+	static void Stall(Func<Car, bool> fits)
+	{
+		Car car = SceneGameManager.activeCars.FirstOrDefault(c => !c.crashed && !c.IsStopped() && c.transform.position.magnitude < 0.7f && fits(c));
+		if (car != null)
+			Tap(car);
+	}
+
+	static int green;
+	static float switchAt;
+
+	static int Axis(Car c) { return Mathf.Abs(c.segment.GetCosAt(0f)) > 0.5f ? 0 : 1; }
+
+	// A good player, as a traffic light: lets one road cross at a time, holding the other road's cars before the
+	// crossing, and switches when the crossing is clear.
+	static void Cop()
+	{
+		Car[] cars = SceneGameManager.activeCars.Where(c => !c.crashed && c.segment != null).ToArray();
+		bool entering = false;
+		foreach (Car c in cars)
+		{
+			float left = c.segment.Length() - c.segmentDistanceCovered;
+			if (Axis(c) == green && (c.segment.name.EndsWith(" in") ? left < 1.6f : c.segmentDistanceCovered < 3.2f))
+				entering = true;
+		}
+		if (Time.time > switchAt && !entering)
+		{
+			green = 1 - green;
+			switchAt = Time.time + 4f;
+			foreach (Car c in cars)
+				if (Axis(c) == green && c.IsStopped())
+					Tap(c);
+		}
+		foreach (Car c in cars)
+			if (Axis(c) != green && c.segment.name.EndsWith(" in") && c.segment.Length() - c.segmentDistanceCovered < 1.5f && !c.IsStopped())
+				Tap(c);
+	}
+}
