@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Player;
 
 // Powers, special cars, scripted events and insurance in the Play scene, from the start and played as a player would:
 // the UFO button is clicked, cars and the UFO are touched through the EZ GUI input delegate, dialogs are answered
@@ -269,91 +270,12 @@ public class PowersTests
 		return SceneGameManager.i;
 	}
 
-	// Runs frames, answering OK to what the game says and No to what it offers, until the condition holds.
-	static bool Until(Func<bool> cond, float seconds)
-	{
-		for (int f = 0; f < seconds / EngineHost.frameTime; f++)
-		{
-			if (cond())
-				return true;
-			Answer("button ok");
-			Answer("button no");
-			EngineHost.Frame();
-		}
-		return cond();
-	}
-
-	static void Answer(string button)
-	{
-		foreach (DialogHelper d in UnityEngine.Object.FindObjectsOfType<DialogHelper>())
-			if (d.transform.Find(button) != null && d.transform.Find(button).gameObject.activeInHierarchy)
-			{
-				Click(d.transform.Find(button).gameObject);
-				EngineHost.RunSeconds(0.5f);
-				return;
-			}
-		if (Find("CarReveal/" + button) != null)
-			Click("CarReveal/" + button);
-	}
-
-	static GameObject Find(string path)
-	{
-		GameObject go = GameObject.Find(path.Split('/')[0]);
-		if (go != null && path.Contains('/'))
-		{
-			Transform t = go.transform.Find(path.Substring(path.IndexOf('/') + 1));
-			go = t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
-		}
-		return go;
-	}
-
-	static void Click(string path) { Click(Find(path)); }
-
-	static void Click(GameObject go)
-	{
-		go.SendMessage("OnClick");
-		EngineHost.Frame();
-	}
-
 	static void Give(string itemId, int quantity)
 	{
 		ItemPlayerData pd = ItemMaster.GetItemById(itemId).pd;
 		pd.unlocked = true;
 		pd.tutorialShown = true;
 		pd.SetQuantity(quantity);
-	}
-
-	static Car[] OnScreen(Func<Car, bool> fits)
-	{
-		return SceneGameManager.activeCars.Where(c => Mathf.Abs(c.transform.position.x) < 6.4f && Mathf.Abs(c.transform.position.y) < 3.84f && fits(c)).ToArray();
-	}
-
-	static Car Wait(Func<Car, bool> fits)
-	{
-		Assert.True(Until(() => OnScreen(fits).Length > 0, 30));
-		return OnScreen(fits)[0];
-	}
-
-	static void Touch(POINTER_INFO.INPUT_EVENT evt, Vector3 world)
-	{
-		POINTER_INFO p = new POINTER_INFO();
-		p.evt = evt;
-		p.devicePos = Camera.allCameras[0].WorldToScreenPoint(world);
-		UIManager.DeliverTouch(p);
-	}
-
-	static void Tap(Car car)
-	{
-		Touch(POINTER_INFO.INPUT_EVENT.PRESS, car.transform.position);
-		Touch(POINTER_INFO.INPUT_EVENT.RELEASE, car.transform.position);
-	}
-
-	static void DoubleTap(Car car)
-	{
-		Tap(car);
-		EngineHost.Frame();
-		Tap(car);
-		EngineHost.Frame();
 	}
 
 	static void Swipe(Car car)
@@ -375,11 +297,4 @@ public class PowersTests
 		Touch(POINTER_INFO.INPUT_EVENT.RELEASE, to);
 	}
 
-	// Stops the cars that reach the middle of the crossing, until the other road runs into one.
-	static void Stall(Func<Car, bool> fits)
-	{
-		Car car = SceneGameManager.activeCars.FirstOrDefault(c => !c.crashed && !c.IsStopped() && c.transform.position.magnitude < 0.7f && fits(c));
-		if (car != null)
-			Tap(car);
-	}
 }
