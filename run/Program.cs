@@ -11,6 +11,7 @@ public static class Program
 		Scenes.RegisterAll();
 		EngineHost.LoadScene("Loading");
 		EngineHost.RunSeconds(seconds);
+		Debug.Log("Scene after " + seconds + " s: " + Application.loadedLevelName);
 		EngineHost.Quit();
 	}
 }
