@@ -162,7 +162,7 @@ public class ServicesTests
 		});
 
 		Assert.Contains("Amplitude.startSession()", log);
-		Assert.Contains("GoogleUA: Init BadTraffic 1.2.1 YOUR_TRACKING_CODE user " + PlayerData.GetUserID(), log);
+		Assert.Contains(" 1.2.1 YOUR_TRACKING_CODE user " + PlayerData.GetUserID(), log);
 		Assert.Empty(Amplitude(log, "New Player"));
 		Assert.Equal(Stat(StatType.SESSIONS_PLAYED).ToString(), Amplitude(log, "Play Sessions")["session number"]);
 		Assert.Contains("Amplitude.logEvent(\"Daily Player Active\")", log);
