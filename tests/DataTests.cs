@@ -255,8 +255,8 @@ public class DataTests
 		Assert.False(ItemMaster.HasNonOwnedItemInProgression("upgrade-police"));
 		Assert.Equal(2, CarDefinitionMaster.GetCarDefById("v-police").CurrentUpgradeLevel());
 
-		// Cars: by level won, by stars; Collect numbers them in order.
-		Chal("w0-3").mpd.starsEarned = 2;
+		// Cars: by 3 stars on their level, by stars; Collect numbers them in order.
+		Chal("w0-3").mpd.starsEarned = 3;
 		PlayerData.i.GetStat(StatType.STARS_COLLECTED).SetTotal(6);
 		Assert.True(CarUnlockManager.AnyCarUnlock());
 		Assert.Equal(new[] { "v-moto", "v-police" }, CarDefinitionMaster.allCars.Where(c => c.readyToCollect).Select(c => c.data.carId).OrderBy(id => id));

@@ -90,18 +90,32 @@ public class PlayTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Survival scores the seconds survived and ends won at the third goal.
+	// Survival scores the seconds survived and ends won at the third goal. The level's car comes with its 3 stars: a
+	// crash after the first goal wins 1 star and no car, the replay to the end reveals it.
 	[Fact]
 	public void SurvivalEndsWonAfterSurvivingTheLastGoal()
 	{
 		Boot();
 		Challenge chal = ChallengeMaster.GetChallengeById("w0-3");
+		chal.mpd.starsEarned = 0;
+		CarDefinition police = CarDefinitionMaster.GetCarDefById("v-police");
 		CarDefinitionMaster.GetCarDefById("v-moto").Collect();
 		SceneGameManager game = Start(chal);
+		float end = Time.time + chal.data.goals[0] + 5;
+		Assert.True(Until(() => { Cop(); return Time.time > end; }, 40));
+		Block();
+		Assert.True(Until(() => Find("button replay") != null, 12));
+		Assert.Equal(1, chal.mpd.starsEarned);
+		Assert.False(police.pd.collected);
+
+		Click("button replay");
+		game = Playing();
 		Assert.True(Until(() => { Cop(); return game.state != 0; }, 90));
 		Assert.Equal(SceneGameManager.STATE_GAMEOVER_UI, game.state);
-		Assert.Equal("1:00", Results());
 		Assert.Equal(3, chal.mpd.starsEarned);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<NewCarAnimation>() != null, 6));
+		Assert.True(police.pd.collected);
+		Assert.Equal("1:00", Results());
 		Assert.Empty(EngineHost.exceptions);
 	}
 

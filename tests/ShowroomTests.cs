@@ -165,6 +165,7 @@ public class ShowroomTests
 		SetCars("v-moto");
 		foreach (Item upgrade in ItemMaster.GetItemProgression("upgrade-police"))
 			upgrade.pd.SetQuantity(0);
+		ItemMaster.GetItemById("cash").pd.SetQuantity(1500);
 		PlayerData.i.showroomTutorialShown = false;
 		ShowRoomManager club = OpenClub();
 		Assert.False(MenuGameManager.i.sceneRootGO.activeSelf);
@@ -205,15 +206,19 @@ public class ShowroomTests
 		Assert.Equal("Upgrade to level 1", club.carDescription_ButtonUpgrade.label.text);
 		Assert.Equal(0.4f, club.carCamera.orthographicSize, 3);
 
-		// Upgrade opens the store over the club; its Back brings the club back on the same car.
+		// Upgrade opens the store over the club; its Back brings the club back on the same car, the upgrade bought there
+		// shown at once.
 		Click(club.carDescription_ButtonUpgrade.gameObject);
 		Assert.True(EngineHost.RunUntil(() => StoreController.i != null, 60));
 		EngineHost.RunFrames(3);
 		Assert.False(club.gameObject.activeSelf);
 		Assert.Equal(2, StoreController.tabToLoad);
+		Click(StoreController.i.tabs.First(t => t.list.storeListId == 2).list.transform.Find("item 2").gameObject);
+		Assert.Equal(0, PlayerData.i.currentCash);
 		Back();
 		Assert.True(club.gameObject.activeSelf);
 		Assert.Equal(Car("v-police").data.localizedCarName, club.carDescription_Name.text);
+		Assert.Equal("Upgrade to level 2", club.carDescription_ButtonUpgrade.label.text);
 
 		// The right arrow steps to the next parked car.
 		Click(Find(club, "ui/arrow right"));

@@ -168,13 +168,14 @@ public class StoreTests
 		Assert.Equal(new[] { 3 }, ShownLists(store));
 	}
 
+	// A car is bought before its unlock rule is met; once collected it shows sold and the rule brings no reveal of it.
 	[Fact]
 	public void Store_CarItemCollectsCar_UnlockItemUnlocksNextChallenge()
 	{
 		TestGame.Boot();
 		CarDefinition moto = CarDefinitionMaster.GetCarDefById("v-moto");
 		moto.pd.collected = false;
-		PlayerData.i.GetStat(StatType.STARS_COLLECTED).SetTotal(moto.data.starsUnlock);
+		PlayerData.i.GetStat(StatType.STARS_COLLECTED).SetTotal(moto.data.starsUnlock - 1);
 		List<Challenge> world0 = ChallengeMaster.GetChallengesByWorld(0);
 		world0.Last().mpd.forceUnlocked = false;
 		Challenge next = world0.First(c => !c.IsUnlocked());
@@ -186,6 +187,8 @@ public class StoreTests
 		Assert.True(moto.pd.collected);
 		Assert.Equal(0, PlayerData.i.currentCash);
 		Assert.True(Tile(store, 0, 0).goSoldStamp.activeSelf);
+		PlayerData.i.GetStat(StatType.STARS_COLLECTED).SetTotal(moto.data.starsUnlock);
+		Assert.False(moto.readyToCollect);
 
 		Click(Tab(store, 2).gameObject);
 		Click(Tile(store, 2, 3).gameObject);

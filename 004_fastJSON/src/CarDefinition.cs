@@ -17,7 +17,7 @@ public class CarDefinition
 	}
 
 	/// <summary>
-	/// A collectible car not yet collected whose unlock rule is met: its level completed, enough
+	/// A collectible car not yet collected whose unlock rule is met: 3 stars on its level, enough
 	/// stars, a stat reached, or enough days since install.
 	/// </summary>
 	public bool readyToCollect
@@ -29,7 +29,7 @@ public class CarDefinition
 			if (!string.IsNullOrEmpty(data.levelUnlock))
 			{
 				Challenge c = ChallengeMaster.GetChallengeById(data.levelUnlock);
-				if (c != null && c.mpd.starsEarned > 0) return true;
+				if (c != null && c.mpd.starsEarned >= 3) return true;
 			}
 			if (data.starsUnlock > 0 && PlayerData.starsEarned >= data.starsUnlock) return true;
 			if (!string.IsNullOrEmpty(data.statUnlock))

@@ -258,12 +258,14 @@ public class ShowRoomManager : MonoBehaviour, ISceneRoot {
 	}
 
 	/// <summary>
-	/// Back from the store: upgrades bought there show on the cars.
+	/// Back from the store: upgrades bought there show on the cars and on the selected car's panel.
 	/// </summary>
 	public void Show()
 	{
 		gameObject.SetActive(true);
 		UpdateAllCars();
+		if(states.Count > 0 && states.Peek() == stateCarSelected)
+			stateCarSelected.UpdateCarDescriptionUI();
 	}
 	#endregion
 }

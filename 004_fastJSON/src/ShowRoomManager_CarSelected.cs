@@ -54,7 +54,7 @@ public class ShowRoomManager_CarSelected : FSMState {
 		TweenPosition.Begin(parent.carCamera.gameObject, animationTime, newPos * parent.carUIRoot.manualHeight /2f );
 	} 
 	
-	private void UpdateCarDescriptionUI()
+	public void UpdateCarDescriptionUI()
 	{	
 		// Cars without a definition show no panel, and the later carDef reads are skipped.
 		if(currentSelection.carDef==null)

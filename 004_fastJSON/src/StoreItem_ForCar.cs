@@ -1,5 +1,5 @@
 /// <summary>
-/// A store entry selling a car: buying collects it; it can be bought once it is ready to collect.
+/// A store entry selling a car: buying collects it; it can be bought before its unlock rule is met.
 /// </summary>
 public class StoreItem_ForCar : StoreItem
 {
@@ -10,7 +10,7 @@ public class StoreItem_ForCar : StoreItem
 
 	public override bool unlocked
 	{
-		get { return car != null && (car.readyToCollect || car.pd.collected); }
+		get { return car != null; }
 	}
 
 	public override bool owned
