@@ -57,7 +57,7 @@ public static class PlayScene
 
 		Hud(root, manager, world);
 		Pause(root);
-		GameOver(root);
+		GameOver(root, manager);
 		Dialogs();
 	}
 
@@ -126,7 +126,7 @@ public static class PlayScene
 			Build.Button("button " + button.ToLower(), pause.panel.transform, p, "On" + button + "Button");
 	}
 
-	static void GameOver(Transform root)
+	static void GameOver(Transform root, GameObject manager)
 	{
 		GameOverUIManager over = Build.Add<GameOverUIManager>("game over", root);
 		Transform t = over.transform;
@@ -157,7 +157,7 @@ public static class PlayScene
 		over.spriteCleared = Build.Go("cleared", panel);
 		over.labelLevelName = Build.Label("level name", panel);
 		over.spriteFlag = Build.Add<UISprite>("flag", panel);
-		over.thumbnailObject = Build.Go("thumbnail", panel);
+		over.thumbnailObject = Build.Button("thumbnail", panel, manager, "OnButtonVideo");
 		over.thumbnailTexture = Build.Add<UITexture>("texture", over.thumbnailObject.transform);
 		Transform buttons = Build.Go("buttons", t).transform;
 		over.btnMenu = Build.Button("button menu", buttons, g, "OnQuitButton");

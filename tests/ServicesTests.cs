@@ -1,6 +1,6 @@
 // The services the game reports to and asks from: the three analytics providers (Amplitude through its Java calls,
-// Google UA, Unity Analytics with its events POST), the ad networks behind AdController, rate-my-app and leaderboards.
-// What a stand-in was handed is read from what it printed.
+// Google UA, Unity Analytics with its events POST), the ad networks behind AdController, the replay recorder
+// (Everyplay), rate-my-app and leaderboards. What a stand-in was handed is read from what it printed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -185,10 +185,11 @@ public class ServicesTests
 		Assert.Contains("Amplitude.uploadEvents()", log);
 	}
 
-	// Job: a paid pack bought in the store reaches the three providers; Unity Analytics posts the transaction (70% of
-	// the price, in USD) with its header to the events end point from ANALYTICS_EVENTS_URL, here a local listener.
+	// Job: a paid pack bought in the store reaches the three providers; Unity Analytics posts the session's start
+	// (appStart and deviceInfo) and then the transaction (70% of the price, in USD), each with the session's header, to
+	// the events end point from ANALYTICS_EVENTS_URL, here a local listener.
 	[Fact]
-	public void UnityAnalytics_PurchasePostsTheTransactionToTheEventsEndPoint()
+	public void UnityAnalytics_StartAndPurchasePostTheirEventsToTheEventsEndPoint()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -226,7 +227,7 @@ public class ServicesTests
 				Click(coins.gameObject);
 				Unibiller.answerPaidForTests = false;
 				// The request runs in real time: frames go on until the listener has it, or 10 s have passed.
-				for (DateTime end = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < end && !EngineHost.RunUntil(() => { lock (posts) return posts.Count > 0; }, 1); )
+				for (DateTime end = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < end && !EngineHost.RunUntil(() => { lock (posts) return posts.Count >= 3; }, 1); )
 					System.Threading.Thread.Sleep(10);
 			});
 		}
@@ -243,18 +244,50 @@ public class ServicesTests
 		Assert.Contains("GoogleUA: event IAP / coins-1 / none = 69", log);
 		Assert.Matches("GoogleUA: ecommerce \\S+ coins-1 0\\.69", log);
 
-		string post;
+		List<JObject> sent;
 		lock (posts)
-			post = posts.First();
-		Assert.StartsWith("POST application/json ", post);
-		JObject sent = JObject.Parse(post.Substring("POST application/json ".Length));
-		Assert.Equal("YOUR_UNITY_ANALYTICS_APP_ID", (string)sent["header"]["appid"]);
-		Assert.Equal("android", (string)sent["header"]["platform"]);
-		JToken e = sent["events"].Single();
-		Assert.Equal("transaction", (string)e["type"]);
+		{
+			Assert.All(posts, post => Assert.StartsWith("POST application/json ", post));
+			sent = posts.Select(post => JObject.Parse(post.Substring("POST application/json ".Length))).OrderBy(post => (string)post["events"].Single()["type"]).ToList();
+		}
+		Assert.Equal(new[] { "appStart", "deviceInfo", "transaction" }, sent.Select(post => (string)post["events"].Single()["type"]));
+		// One session: the same header on each post.
+		Assert.All(sent, post => Assert.Equal(sent[0]["header"].ToString(), post["header"].ToString()));
+		Assert.Equal("YOUR_UNITY_ANALYTICS_APP_ID", (string)sent[0]["header"]["appid"]);
+		Assert.Equal("android", (string)sent[0]["header"]["platform"]);
+		Assert.False(string.IsNullOrEmpty((string)sent[0]["header"]["userid"]));
+		Assert.NotEqual(0L, (long)sent[0]["header"]["sessionid"]);
+		Assert.False((bool)sent[1]["events"].Single()["rooted_jailbroken"]);
+		JToken e = sent[2]["events"].Single();
 		Assert.Equal(0.7f * 0.99f, (float)e["amount"], 4);
 		Assert.Equal("USD", (string)e["currency"]);
 		Assert.False(string.IsNullOrEmpty((string)e["transactionid"]));
+	}
+
+	// Job: the game is recorded from the start of play, paused while the game is paused and stopped at game over; the
+	// game-over screen shows the recording's thumbnail, and the thumbnail (the video button) plays it back with the
+	// challenge's title and score.
+	[Fact]
+	public void Everyplay_PlayIsRecordedAndReplayedAtGameOver()
+	{
+		TestGame.Boot();
+		WithEveryCarCollected(() => {
+			string log = Logged(() => PlayToGameOver(ChallengeMaster.GetChallengeById("w0-1"), () => {
+				Assert.Contains("Everyplay: recording paused", Logged(() => Click(GameObject.Find("hud").transform.Find("panel/button pause").gameObject)));
+				Assert.Contains("Everyplay: recording resumed", Logged(() => Click(GameObject.Find("pause").transform.Find("panel/button resume").gameObject)));
+				// The cars crash; an insurance offer is declined.
+				Assert.True(Until(() => {
+					if (Dialog("insurance") != null && Dialog("insurance").transform.Find("button no").gameObject.activeInHierarchy)
+						Click(Dialog("insurance").transform.Find("button no").gameObject);
+					return SceneGameManager.i.state == SceneGameManager.STATE_GAMEOVER_UI;
+				}, 90));
+			}));
+			Assert.Contains("Everyplay: recording stopped", log);
+			GameOverUIManager over = UnityEngine.Object.FindObjectOfType<GameOverUIManager>();
+			Assert.True(Until(() => over.thumbnailObject.activeInHierarchy, 4));
+			Assert.NotNull(over.thumbnailTexture.mainTexture);
+			Assert.Contains("Everyplay: playing the last recording, title World 1 - Level 1, score " + (int)PlayerData.i.currentSaveScore, Logged(() => Click(over.thumbnailObject)));
+		});
 	}
 
 	// Job: each interstitial network answers with its own events, so AdController's callback returns for every

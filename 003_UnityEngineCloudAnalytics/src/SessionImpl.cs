@@ -9,7 +9,7 @@ namespace UnityEngine.Cloud.Analytics
     /// <summary>
     /// Sends each event at once, with the common header, to the events end point. The end point is
     /// read from the ANALYTICS_EVENTS_URL environment variable at start; when it is unset nothing
-    /// is sent. Calls before StartWithAppId are dropped.
+    /// is sent. Calls before StartWithAppId are dropped. Start sends appStart and deviceInfo.
     /// </summary>
     internal class SessionImpl : IUnityAnalyticsSession
     {
@@ -37,6 +37,15 @@ namespace UnityEngine.Cloud.Analytics
             m_Rest = new RestProvider().Provide();
             if (string.IsNullOrEmpty(m_EventsEndPoint))
                 Logger.Log(LogType.Warning, k_EventsEndPointSetting + " is not set: events will not be sent");
+            Send(new PlayRMEvent(EventParameterKeys.EventAppStart));
+            // The device values the platform wrapper gives (its bundle identifier as the app name);
+            // the platform name is in the common header.
+            PlayRMEvent deviceInfo = new PlayRMEvent(EventParameterKeys.EventDeviceInfo);
+            deviceInfo.fields[EventParameterKeys.AppVer] = platform.GetAppVersion();
+            deviceInfo.fields[EventParameterKeys.AppName] = platform.GetAppBundleIdentifier();
+            deviceInfo.fields[EventParameterKeys.AppInstallMode] = platform.GetAppInstallMode();
+            deviceInfo.fields[EventParameterKeys.RootedJailbroken] = platform.IsRootedOrJailbroken();
+            Send(deviceInfo);
         }
 
         /// <summary>

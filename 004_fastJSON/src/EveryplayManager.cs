@@ -1,44 +1,40 @@
 using UnityEngine;
 
 /// <summary>
-/// Records the gameplay for the share button. This platform has no video recorder, so isSupported
-/// is false: recording only keeps its state and there is never a video or thumbnail to show.
+/// Records the gameplay for the share button through the Everyplay plug-in, which keeps the
+/// recording state, gives the thumbnail and plays the recorded video.
 /// </summary>
 public static class EveryplayManager {
 
-	private static bool recording;
-	private static bool paused;
-
 	public static bool isSupported {
-		get { return false; }
+		get { return Everyplay.IsRecordingSupported(); }
 	}
 
 	public static void Record () {
-		if (!isSupported)
-			return;
-		recording = true;
-		paused = false;
+		if (isSupported)
+			Everyplay.StartRecording();
 	}
 
 	public static void StopRecording () {
-		recording = false;
-		paused = false;
+		Everyplay.StopRecording();
 	}
 
 	public static void Pause () {
-		if (recording)
-			paused = true;
+		Everyplay.PauseRecording();
 	}
 
 	public static void Resume () {
-		paused = false;
+		Everyplay.ResumeRecording();
 	}
 
 	public static void ShowRecordedVideo (string title, int score) {
-		Debug.Log("Everyplay: no recorded video to show for " + title + " (" + score + ")");
+		Everyplay.SetMetadata("title", title);
+		Everyplay.SetMetadata("score", score);
+		Everyplay.PlayLastRecording();
 	}
 
 	public static void DisplayThumbnail (GameObject thumbnailObject, UITexture thumbnailTexture) {
-		thumbnailObject.SetActive(false);
+		thumbnailTexture.mainTexture = Everyplay.TakeThumbnail();
+		thumbnailObject.SetActive(true);
 	}
 }

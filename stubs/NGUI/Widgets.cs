@@ -97,6 +97,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
+	public Texture mainTexture;
 }
 
 public class UIAnchor : MonoBehaviour
