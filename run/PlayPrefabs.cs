@@ -20,6 +20,27 @@ public static class PlayPrefabs
 				EngineHost.RegisterPrefab(map + layer, () => Build.Go("layer"));
 			EngineHost.RegisterPrefab("roads_" + map, Roads);
 		}
+		EngineHost.RegisterPrefab("props_newyork", PropsNewYork);
+	}
+
+	// The crashed cars a challenge starts with (its propsPrefab): each CarProp places a pooled car of its type there,
+	// crashed, with its damage.
+	static GameObject PropsNewYork()
+	{
+		Transform props = Build.Go("props").transform;
+		Wreck(props, "v-red", 12f, new Vector3(4f, -0.45f, 0f), 20f);
+		Wreck(props, "v-beetle", 18f, new Vector3(0.45f, 2.6f, 0f), 70f);
+		Wreck(props, "v-red", 24f, new Vector3(-0.45f, -2.8f, 0f), -60f);
+		return props.gameObject;
+	}
+
+	static void Wreck(Transform props, string carTypeId, float damage, Vector3 at, float angle)
+	{
+		CarProp prop = Build.Add<CarProp>("prop " + carTypeId, props);
+		prop.carTypeId = carTypeId;
+		prop.damage = damage;
+		prop.transform.localPosition = at;
+		prop.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
 	}
 
 	public static GameObject[] PoolPrefabs()

@@ -78,7 +78,7 @@ public class DataTests
 	{
 		TestGame.Boot();
 		Assert.Equal(1000, Globals.Data.coinsForVideo);
-		Assert.Equal(46, ChallengeMaster.allChallenges.Count);
+		Assert.Equal(56, ChallengeMaster.allChallenges.Count);
 		Assert.Equal(14, ChallengeMaster.GetChallengesByWorld(ChallengeMaster.UNLIMITED_SAVE_WORLD_ID).Count);
 		Assert.Same(ChallengeMaster.fakeChallenge, GameSetup.chal);
 		Assert.Equal(LevelData.Level.Fargo, GameSetup.currentLevel);

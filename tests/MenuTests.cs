@@ -7,7 +7,8 @@ using Xunit;
 [Collection("Game")]
 public class MenuTests
 {
-	// Job: the title's Play, a mission pack, then an unlocked challenge tile: Play is loaded with that challenge.
+	// Job: the title's Play, a mission pack, then an unlocked challenge tile: Play is loaded with that challenge, and
+	// its objective is shown once before the game starts.
 	[Fact]
 	public void PickingAWorldAndAChallengeLoadsPlayWithIt()
 	{
@@ -23,6 +24,21 @@ public class MenuTests
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "Play", 300));
 		Assert.Same(first, GameSetup.chal);
 		Assert.Equal(Mode.Normal, GameSetup.playMode);
+		Assert.True(EngineHost.RunUntil(() => SceneGameManager.i != null && SceneGameManager.i.state == SceneGameManager.STATE_PREGAME, 300));
+		int objectives = 0;
+		for (int f = 0; f < 900 && SceneGameManager.i.state != 0; f++)
+		{
+			foreach (DialogHelper d in UnityEngine.Object.FindObjectsOfType<DialogHelper>())
+				if (Click(d.transform.Find("button ok").gameObject))
+				{
+					if (d is ObjectiveDialog)
+						objectives++;
+					EngineHost.RunSeconds(0.5f);
+				}
+			EngineHost.Frame();
+		}
+		Assert.Equal(0, SceneGameManager.i.state);
+		Assert.Equal(1, objectives);
 	}
 
 	// The HUD per menu state, Back (button and Escape) stepping back, and the refusals: a locked world takes no
@@ -33,7 +49,7 @@ public class MenuTests
 		PlayerData.i.sfxActive = true;
 		BootToTitle();
 		List<Challenge> world = ChallengeMaster.GetChallengesByWorld(0);
-		Challenge locked = world[world.Count - 1];
+		Challenge locked = world[14];
 		bool wasUnlocked = locked.mpd.forceUnlocked;
 		locked.mpd.forceUnlocked = false;
 		try
@@ -52,7 +68,7 @@ public class MenuTests
 
 			Click("menu/mission packs/mission pack 1");
 			AssertScreen(menu, MenuGameManager.MenuState.CHALLENGES, true, false, true);
-			ChallengeTile tile = Tiles().currentList.tiles[world.Count - 1];
+			ChallengeTile tile = Tiles().currentList.tiles[14];
 			Assert.True(tile.transform.Find("details/lock").gameObject.activeSelf);
 			GameSetup.chal = null;
 			Assert.True(Click(tile.gameObject));
@@ -75,20 +91,12 @@ public class MenuTests
 		}
 	}
 
-	// A world of more than one page: a drag turns the page, the dot of the current page is the large one, and back
-	// from a challenge of the second page the menu opens on that page.
+	// A world of more than one page (world 0 holds more than 15 challenges): a drag turns the page, the dot of the
+	// current page is the large one, and back from a challenge of the second page the menu opens on that page.
 	[Fact]
 	public void DragTurnsPagesAndTheDotMarksTheCurrentPage()
 	{
 		BootToTitle();
-		List<Challenge> extra = new List<Challenge>();
-		for (int n = ChallengeMaster.GetChallengesByWorld(0).Count; n < 18; n++)
-		{
-			ChallengeData d = new ChallengeData("test-page-" + n, LevelData.Level.Downtown, ChallengeType.Crash);
-			d.order = 1000 + n;
-			extra.Add(new Challenge(d, new MissionPlayerData()));
-		}
-		ChallengeMaster.allChallenges.AddRange(extra);
 		List<Challenge> world = ChallengeMaster.GetChallengesByWorld(0);
 		Challenge onPage2 = world[16];
 		bool wasUnlocked = onPage2.mpd.forceUnlocked;
@@ -129,8 +137,6 @@ public class MenuTests
 		finally
 		{
 			onPage2.mpd.forceUnlocked = wasUnlocked;
-			foreach (Challenge c in extra)
-				ChallengeMaster.allChallenges.Remove(c);
 			GameSetup.fromMenu = false;
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,55 @@ public class PlayTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
+	// 100 stars in worlds 0 and 1 open pack 3. The three-star results of all their challenges but the first are saved
+	// and counted at the next start: 99 stars, pack 3 stays shut. The first, won from the menu with three stars, opens
+	// it, and its first challenge plays.
+	[Fact]
+	public void HundredStarsInWorldsZeroAndOneOpenPackThree()
+	{
+		Boot();
+		Dictionary<string, int> had = ChallengeMaster.allChallenges.ToDictionary(c => c.data.challengeId, c => c.mpd.starsEarned);
+		try
+		{
+			foreach (Challenge c in ChallengeMaster.allChallenges)
+				c.mpd.starsEarned = c.data.world < 2 && c.data.challengeId != "w0-1" ? 3 : 0;
+			PlayerData.i.Save();
+			ChallengeMaster.Init();
+			PlayerData.i.Save();
+			GameSetup.fromMenu = false;
+			Boot();
+			EngineHost.RunFrames(2);
+			Assert.Equal(99f, PlayerData.i.GetStat(StatType.STARS_COLLECTED).totalValue);
+			Click("menu/title/button play");
+			Click("menu/mission packs/mission pack 3");
+			Assert.Equal(MenuGameManager.MenuState.MISSION_PACK, MenuGameManager.i.state);
+			Click("menu/mission packs/mission pack 1");
+			Click(UnityEngine.Object.FindObjectOfType<ChallengeTilesLoader>().currentList.tiles[0].gameObject);
+			SceneGameManager game = Playing();
+			Assert.Same(ChallengeMaster.GetChallengeById("w0-1"), GameSetup.chal);
+			Assert.True(Until(() => { Cop(); return game.state != 0; }, 120));
+			Assert.Equal(3, GameSetup.chal.mpd.starsEarned);
+			Assert.True(Until(() => Find("button menu") != null, 10));
+			Click("button menu");
+			Assert.True(Until(() => Application.loadedLevelName == "Menu2" && MenuGameManager.i != null && MenuGameManager.i.state == MenuGameManager.MenuState.CHALLENGES, 5));
+			Click("menu/hud/button back");
+			Click("menu/mission packs/mission pack 3");
+			Assert.Equal(MenuGameManager.MenuState.CHALLENGES, MenuGameManager.i.state);
+			Click(UnityEngine.Object.FindObjectOfType<ChallengeTilesLoader>().currentList.tiles[0].gameObject);
+			Playing();
+			Assert.Same(ChallengeMaster.GetChallengeById("w2-1"), GameSetup.chal);
+			Wait(c => true);
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			foreach (Challenge c in ChallengeMaster.allChallenges)
+				c.mpd.starsEarned = had[c.data.challengeId];
+			PlayerData.i.GetStat(StatType.STARS_COLLECTED).SetTotal(had.Values.Sum());
+			PlayerData.i.Save();
+		}
+	}
+
 	// A crash ends a Save game: the certificate buys a rescue by the big UFO, the next crash with none left ends it.
 	[Fact]
 	public void CollisionEndsSaveAfterTheInsuranceRescue()
@@ -105,7 +155,8 @@ public class PlayTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Crash counts explosions until the timer runs out (or the last goal is reached); a worse win keeps the stars.
+	// Crash counts explosions until the timer runs out (or the last goal is reached); a worse win keeps the stars. The
+	// wrecks of a game played on without power-ups hold their cars, and cars keep coming to the end.
 	[Fact]
 	public void CrashCountsExplosionsUntilTheTimerEnds()
 	{
@@ -122,7 +173,24 @@ public class PlayTests
 			Assert.False(car.gameObject.activeSelf);
 		}
 		Assert.StartsWith("0:", timer.text);
-		Assert.True(Until(() => game.state != 0, 70));
+		List<Car> seen = SceneGameManager.activeCars.ToList();
+		float lastCar = 0f;
+		TextWriter stdout = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Assert.True(Until(() => {
+				Stall(c => true);
+				if (SceneGameManager.activeCars.Any(c => !seen.Contains(c)))
+					lastCar = Time.time;
+				seen = SceneGameManager.activeCars.ToList();
+				return game.state != 0;
+			}, 70));
+		}
+		finally { Console.SetOut(stdout); }
+		Assert.InRange(Time.time - lastCar, 0f, 5f);
+		Assert.DoesNotContain("did we run out of cars?", log.ToString());
 		Assert.True(PlayerData.i.GetStat(StatType.CASH_EARNED).currentGameValue >= 6 * Globals.Data.moneyPerExplosion_Normal);
 		int score = (int)PlayerData.i.GetStat(StatType.CARS_EXPLODED).currentGameValue;
 		Assert.Equal(score < chal.data.goals[2], timer.text == "0:00");
@@ -179,7 +247,7 @@ public class PlayTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// A tap stops a car and a second one lets it go; a swipe gets a stopped car up to speed at once; a double-tap
+	// A tap stops a car and a second one lets it go; a swipe speeds a moving car up past its own speed; a double-tap
 	// saves it while the items last, then asks for more.
 	[Fact]
 	public void TapsStopAndRestartSwipesSpeedUpDoubleTapsSave()
@@ -200,12 +268,10 @@ public class PlayTests
 		Assert.False(car.IsStopped());
 		Assert.InRange(car.scalarVelocity, 0.1f, car.intrinsicScalarSpeed * 0.5f);
 
-		Tap(car);
-		EngineHost.RunSeconds(0.4f);
 		float swiped = PlayerData.i.GetStat(StatType.CAR_SWIPED).currentGameValue;
 		Swipe(car);
 		EngineHost.RunSeconds(0.3f);
-		Assert.Equal(car.intrinsicScalarSpeed, car.scalarVelocity);
+		Assert.True(car.scalarVelocity > car.intrinsicScalarSpeed * 1.1f);
 		Assert.Equal(swiped + 1, PlayerData.i.GetStat(StatType.CAR_SWIPED).currentGameValue);
 
 		float saved = PlayerData.i.currentSaveScore;
@@ -217,6 +283,21 @@ public class PlayTests
 		Assert.True(SceneGameManager.simulationPaused && Find("dialogs/dialog 2tap") != null);
 		Answer("button no");
 		Assert.False(SceneGameManager.simulationPaused);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// A challenge with props starts with their wrecks on the road: crashed cars of the types and damage its props prefab
+	// gives, where it puts them.
+	[Fact]
+	public void PropsChallengeStartsWithItsWrecksOnTheRoad()
+	{
+		Boot();
+		Start(ChallengeMaster.GetChallengeById("w1-13"));
+		Car[] wrecks = SceneGameManager.activeCars.Where(c => c.crashed).ToArray();
+		Assert.Equal(new[] { "v-beetle", "v-red", "v-red" }, wrecks.Select(c => c.type).OrderBy(t => t));
+		Car beetle = wrecks.Single(c => c.type == "v-beetle");
+		Assert.Equal(18f, beetle.damage);
+		Assert.Equal(new Vector3(0.45f, 2.6f, 0f), beetle.transform.position);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

@@ -119,19 +119,19 @@ public class PowersTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Events come at their scores and run their course: the warning, tram (San Francisco only), bulldozer (once the
-	// tram is gone), wave, convoy, time car and lights show their message and bring their vehicles; dirt bikes come
-	// (Pukulani only) at the special entrance. The endless game repeats the last spacing, once per score.
+	// Events come at their scores and run their course: the warning, bulldozer, wave, convoy, time car and lights show
+	// their message and bring their vehicles; the tram and the dirt bikes run on their own maps only, where the data
+	// puts them: the tram on San Francisco (w1-7), the dirt bikes at the special entrance on Pukulani (w1-15). The
+	// endless game repeats the last spacing, once per score.
 	[Fact]
 	public void EventsRunAtTheirScores()
 	{
 		Boot();
 		Give("double-tap", 1);
-		string[] ids = { "w1-1", "w0-9", "u-01" };
+		string[] ids = { "w1-1", "u-01" };
 		string[] events = ids.Select(id => ChallengeMaster.GetChallengeById(id).data.events).ToArray();
 		Challenge chal = ChallengeMaster.GetChallengeById("w1-1");
-		chal.data.events = "1 | Time;1 | Dirt;1 | Dirt;1 | Dirt;1 | Tram;1 | Bulldozer;1 | Warn;1 | Wave 2;1 | Convoy 2;1 | Light";
-		chal.data.map = LevelData.Level.SanFrancisco;
+		chal.data.events = "1 | Time;1 | Dirt;1 | Tram;1 | Bulldozer;1 | Warn;1 | Wave 2;1 | Convoy 2;1 | Light";
 		SceneGameManager game = Start(chal);
 		HashSet<string> messages = new HashSet<string>();
 		Dictionary<BaseVehicle, float> seen = new Dictionary<BaseVehicle, float>();
@@ -147,17 +147,25 @@ public class PowersTests
 		DoubleTap(Wait(c => true));
 		float start = Time.time;
 		Until(record, 12f);
-		Assert.Superset(new HashSet<string> { "Warning!", "Tram coming!", "Bulldozer on the road!", "Here comes a wave of cars!", "Convoy coming through!", "The lights are changing!" }, messages);
-		Assert.InRange(seen.First(c => c.Key.type == "v-tram").Value - start, 3f, 12f);
+		Assert.Superset(new HashSet<string> { "Warning!", "Bulldozer on the road!", "Here comes a wave of cars!", "Convoy coming through!", "The lights are changing!" }, messages);
+		Assert.DoesNotContain("Tram coming!", messages);
 		Assert.InRange(seen.First(c => c.Key.type == "v-bulldozer").Value - start, 3f, 12f);
 		Assert.Equal(2, seen.Count(c => c.Key.type == "v-tank" && c.Value > start + 3f));
 		Assert.Contains(seen, c => c.Key.type == "v-delorean" && c.Value < start + 0.5f);
-		Assert.DoesNotContain(seen, c => c.Key.type == "v-moto");
-		chal.data.map = LevelData.Level.Freeway;
+		Assert.DoesNotContain(seen, c => c.Key.type == "v-moto" || c.Key.type == "v-tram");
 
-		chal = ChallengeMaster.GetChallengeById("w0-9");
-		chal.data.events = "0 | Dirt 2";
-		Start(chal);
+		Give("double-tap", 9);
+		Start(ChallengeMaster.GetChallengeById("w1-7"));
+		Assert.Equal(LevelData.Level.SanFrancisco, GameSetup.chal.data.map);
+		start = Score(5);
+		Assert.True(Until(() => { record(); return Tram.onTheRoad > 0; }, 6));
+		Assert.Contains("Tram coming!", messages);
+		Assert.InRange(Time.time - start, 3f, 4f);
+
+		Give("double-tap", 9);
+		Start(ChallengeMaster.GetChallengeById("w1-15"));
+		Assert.Equal(LevelData.Level.Pukulani, GameSetup.chal.data.map);
+		Score(5);
 		HashSet<Car> bikes = new HashSet<Car>();
 		Until(() => { bikes.UnionWith(SceneGameManager.activeCars.Where(c => c.type == "v-moto" && c.segment == RoadSystem.current.startingSegments.Last())); return false; }, 4);
 		Assert.Equal(2, bikes.Count);
@@ -221,6 +229,14 @@ public class PowersTests
 		pushed = Mathf.Max(pushed, PlayerData.i.GetStat(stat).totalValue) + 1000;
 		PlayerData.i.GetStat(stat).SetTotal(pushed);
 		return Wait(c => c.type == carId && c.segmentDistanceCovered > 1.5f);
+	}
+
+	// Blows cars up with double-taps until the Crash score is reached; the time it is.
+	static float Score(int score)
+	{
+		while (PlayerData.i.GetStat(StatType.CARS_EXPLODED).currentGameValue < score)
+			DoubleTap(Wait(c => !c.crashed));
+		return Time.time;
 	}
 
 	// The steps by which a stat changes while the action runs.
