@@ -84,6 +84,8 @@ public static class PlayPrefabs
 			car.gameObject.AddComponent<Rigidbody>();
 			PackedSprite sprite = Build.Add<PackedSprite>("sprite", t);
 			sprite.width = length;
+			if (car is Police)
+				sprite.textureAnimations = new TextureAnim[] { new TextureAnim { name = "siren" } };
 			Build.Go("lights", sprite.transform);
 			Box("body", t, Vector3.zero, new Vector3(length, width, 1f), false, "Default").tag = car is Cow ? "cows" : "Untagged";
 			if (!driven)
@@ -112,7 +114,8 @@ public static class PlayPrefabs
 	}
 
 	// Two crossing two-way roads; each lane is an entrance segment that runs from off screen to the crossing, then an
-	// exit segment across it and off screen again.
+	// exit segment across it and off screen again. At the crossing the east lane forks: a ramp beside its exit turns
+	// off after the crossing, behind a traffic light (its sprite's one animation: frame 0 red, 1 green).
 	static GameObject Roads()
 	{
 		RoadSystem roads = Build.Add<RoadSystem>("roads");
@@ -124,6 +127,17 @@ public static class PlayPrefabs
 		west.crossing = new RoadSegment[] { east };
 		north.crossing = new RoadSegment[] { south };
 		south.crossing = new RoadSegment[] { north };
+
+		RoadSegment ramp = Segment("east ramp", roads.transform, east.endPoint, new Vector3(1.6f, -0.45f, 0f));
+		RoadSegment rampOut = Segment("east ramp out", roads.transform, ramp.endPoint, new Vector3(4.6f, -4.6f, 0f));
+		rampOut.curveType = RoadSegment.CurveType.Bezier;
+		rampOut.curvePoint = new Vector3(3.35f, -1.07f, 0f);
+		ramp._leadsTo.Add(rampOut);
+		east._leadsTo.Add(ramp);
+		TrafficLightData light = Build.Add<TrafficLightData>("traffic light", roads.transform);
+		light.transform.localPosition = new Vector3(-1.6f, -1.1f, 0f);
+		light.segment = ramp;
+		light.gameObject.AddComponent<PackedSprite>().textureAnimations = new TextureAnim[] { new TextureAnim { name = "light" } };
 		return roads.gameObject;
 	}
 

@@ -19,6 +19,8 @@ public static class RestAreaScene
 
 		StoreController store = Build.Add<StoreController>("RestArea");
 		Transform root = store.transform;
+		// The scene's own camera: the scene under the store is hidden, and the game asks Camera.main for world points.
+		Build.Add<Camera>("Main Camera", root).tag = "MainCamera";
 		// An added scene's InitializationManager finds the persistent objects and hides the loading screen.
 		Build.Add<InitializationManager>("initialization", root);
 
@@ -36,7 +38,8 @@ public static class RestAreaScene
 			tab.label = Build.Label("label", tab.transform);
 			tab.list = list;
 			// The test list's tab is left off in a release build (its list removes itself).
-			tab.gameObject.SetActive(listIds[n] != 99);
+			if (listIds[n] == 99)
+				tab.gameObject.AddComponent<HideAtRelease>();
 			store.tabs[n] = tab;
 		}
 

@@ -28,6 +28,8 @@ public static class ShowRoomScene
 		m.carUIRoot.manualHeight = MANUAL_HEIGHT;
 		m.carUIRoot.transform.localScale = Vector3.one * (2f / MANUAL_HEIGHT);
 		m.carCamera = Build.Add<Camera>("car camera", m.carUIRoot.transform);
+		// The scene's main camera: the scene under the club is hidden, and the game asks Camera.main for world points.
+		m.carCamera.tag = "MainCamera";
 		m.carCamera.orthographicSize = 1;
 		m.carCamera.transform.localPosition = new Vector3(0, 0, -100);
 		for(int stall = 1; stall <= CarDefinitionMaster.SHOWROOM_STALLS; stall++)

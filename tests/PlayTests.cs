@@ -113,6 +113,10 @@ public class PlayTests
 		Challenge chal = ChallengeMaster.GetChallengeById("w1-1");
 		chal.mpd.starsEarned = 3;
 		Give("double-tap", 6);
+		// A player who has every car and has rated the game: the game over shows its buttons before the stars.
+		PlayerData.i.hasRated = true;
+		foreach (CarDefinition car in CarDefinitionMaster.allCarsList)
+			car.pd.collected = true;
 		SceneGameManager game = Start(chal);
 		UILabel timer = Find("label timer").GetComponent<UILabel>();
 		for (int n = 0; n < 6; n++)
@@ -128,6 +132,11 @@ public class PlayTests
 		Assert.Equal(score < chal.data.goals[2], timer.text == "0:00");
 		Assert.Equal(score.ToString(), Results());
 		Assert.Equal(3, chal.mpd.starsEarned);
+		// The store opened from the game over while the stars still come in.
+		Assert.Null(Find("star 1"));
+		Click("button store");
+		Assert.True(Until(() => StoreController.i != null, 5));
+		EngineHost.RunSeconds(3f);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -217,6 +226,11 @@ public class PlayTests
 		Assert.True(SceneGameManager.simulationPaused && Find("dialogs/dialog 2tap") != null);
 		Answer("button no");
 		Assert.False(SceneGameManager.simulationPaused);
+		// Yes opens the store over the game while the saved car's coins still fly.
+		DoubleTap(Wait(c => c.segment.name.EndsWith(" in")));
+		Answer("button yes");
+		Assert.True(Until(() => StoreController.i != null, 5) && UnityEngine.Object.FindObjectsOfType<CoinPickup>().Length > 0);
+		EngineHost.RunSeconds(2f);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -274,6 +288,32 @@ public class PlayTests
 		Assert.True(Until(() => Find("button menu") != null, 8));
 		Click("button menu");
 		Assert.True(Until(() => Application.loadedLevelName == "UnlimitedMenu", 5));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// The lights event: once it turns the fork's light red, the cars at the fork take the other branch.
+	[Fact]
+	public void RedLightTurnsCarsOntoTheOtherBranch()
+	{
+		Boot();
+		SceneGameManager game = Start(ChallengeMaster.GetChallengeById("w2-2"));
+		TrafficLightData light = UnityEngine.Object.FindObjectOfType<TrafficLightData>();
+		RoadSegment fork = RoadSystem.current.startingSegments.First(s => s.leadsTo(light.GetSegment()));
+		Assert.True(Until(() => { Cop(); return light.state == TrafficLightData.State.Red; }, 20));
+		HashSet<Car> atFork = new HashSet<Car>();
+		List<RoadSegment> taken = new List<RoadSegment>();
+		Until(() => {
+			Cop();
+			foreach (Car c in SceneGameManager.activeCars)
+				if (c.segment == fork)
+					atFork.Add(c);
+				else if (atFork.Remove(c))
+					taken.Add(c.segment);
+			return false;
+		}, 20);
+		Assert.Equal(0, game.state);
+		Assert.True(taken.Count >= 3);
+		Assert.DoesNotContain(light.GetSegment(), taken);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

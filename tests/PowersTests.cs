@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -68,8 +69,16 @@ public class PowersTests
 		Car police = Special("w0-2", "v-police", StatType.CARS_SEEN);
 		Car[] others = SceneGameManager.activeCars.Where(c => c != police && !c.crashed).ToArray();
 		Assert.NotEmpty(others);
-		Swipe(police);
-		EngineHost.RunSeconds(4.5f);
+		TextWriter stdout = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Swipe(police);
+			EngineHost.RunSeconds(4.5f);
+		}
+		finally { Console.SetOut(stdout); }
+		Assert.DoesNotContain("Animation \"siren\" not found", log.ToString());
 		Assert.All(others.Where(c => c.gameObject.activeSelf && !c.crashed), c => Assert.True(c.IsStopped()));
 		Assert.All(SceneGameManager.activeCars, c => Assert.True(c == police || others.Contains(c)));
 		EngineHost.RunSeconds(1f);
@@ -180,10 +189,12 @@ public class PowersTests
 	{
 		Boot();
 		Give("insurance-certificate", 1);
-		Give("double-tap", 1);
+		Give("double-tap", 2);
 		float used = PlayerData.i.GetStat(StatType.INSURANCE_USED).totalValue;
 		SceneGameManager game = Start(ChallengeMaster.GetChallengeById("w1-1"));
-		DoubleTap(Wait(c => true));
+		// Two explosions: the pack is offered only past a tenth of the goal.
+		DoubleTap(Wait(c => !c.crashed));
+		DoubleTap(Wait(c => !c.crashed));
 		Assert.True(Until(() => game.state == SceneGameManager.STATE_INSURANCE, 70));
 		Assert.True(SceneGameManager.simulationPaused);
 		EngineHost.RunSeconds(3f);

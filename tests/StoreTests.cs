@@ -101,6 +101,13 @@ public class StoreTests
 		// Pack tiles are named and priced by the billing catalogue.
 		Assert.Equal("Coins", Tile(store, 3, 1).labelName.text);
 		Assert.Equal("$0.99", Tile(store, 3, 1).labelPrice.text);
+
+		// The test list's tab shows only in a testing build.
+		Assert.False(Tab(store, 99).gameObject.activeSelf);
+		Click(store.transform.Find("button back").gameObject);
+		Debug.isDebugBuild = true;
+		try { Assert.True(Tab(OpenStore(), 99).gameObject.activeSelf); }
+		finally { Debug.isDebugBuild = false; }
 	}
 
 	[Fact]
