@@ -88,9 +88,11 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 		}
 
-		// One frame in Unity's order.
+		// One frame in Unity's order. A click or touch the host delivers between frames belongs to the frame before, so a
+		// load it asked for is done before this frame's updates, as at the end of that frame.
 		public static void Frame()
 		{
+			RunLoads();
 			Time.frame++;
 			Time.now += frameTime * Time.timeScale;
 			Time.real += frameTime;
@@ -124,6 +126,11 @@ namespace UnityEngine
 						any = true;
 					}
 			}
+			RunLoads();
+		}
+
+		static void RunLoads()
+		{
 			while (loads.Count > 0)
 			{
 				Load l = loads[0];
