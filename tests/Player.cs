@@ -93,4 +93,34 @@ public static class Player
 		if (car != null)
 			Tap(car);
 	}
+
+	static int green;
+	public static float switchAt;
+
+	public static int Axis(Car c) { return Mathf.Abs(c.segment.GetCosAt(0f)) > 0.5f ? 0 : 1; }
+
+	// A good player, as a traffic light: lets one road cross at a time, holding the other road's cars before the
+	// crossing, and switches when the crossing is clear.
+	public static void Cop()
+	{
+		Car[] cars = SceneGameManager.activeCars.Where(c => !c.crashed && c.segment != null).ToArray();
+		bool entering = false;
+		foreach (Car c in cars)
+		{
+			float left = c.segment.Length() - c.segmentDistanceCovered;
+			if (Axis(c) == green && (c.segment.name.EndsWith(" in") ? left < 1.6f : c.segmentDistanceCovered < 3.2f))
+				entering = true;
+		}
+		if (Time.time > switchAt && !entering)
+		{
+			green = 1 - green;
+			switchAt = Time.time + 4f;
+			foreach (Car c in cars)
+				if (Axis(c) == green && c.IsStopped())
+					Tap(c);
+		}
+		foreach (Car c in cars)
+			if (Axis(c) != green && c.segment.name.EndsWith(" in") && c.segment.Length() - c.segmentDistanceCovered < 1.5f && !c.IsStopped())
+				Tap(c);
+	}
 }

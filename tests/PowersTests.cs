@@ -200,10 +200,11 @@ public class PowersTests
 		Give("double-tap", 2);
 		float used = PlayerData.i.GetStat(StatType.INSURANCE_USED).totalValue;
 		SceneGameManager game = Start(ChallengeMaster.GetChallengeById("w1-1"));
-		// Two explosions: the pack is offered only past a tenth of the goal.
+		// Two explosions: the pack is offered only past a tenth of the goal. Then the player keeps the traffic apart, so
+		// that the timer runs out before the goal is reached.
 		DoubleTap(Wait(c => !c.crashed));
 		DoubleTap(Wait(c => !c.crashed));
-		Assert.True(Until(() => game.state == SceneGameManager.STATE_INSURANCE, 70));
+		Assert.True(Until(() => { Cop(); return game.state == SceneGameManager.STATE_INSURANCE; }, 70));
 		Assert.True(SceneGameManager.simulationPaused);
 		EngineHost.RunSeconds(3f);
 		Click("dialogs/dialog insurance/button yes");
@@ -213,7 +214,7 @@ public class PowersTests
 		Assert.Equal(used + 1, PlayerData.i.GetStat(StatType.INSURANCE_USED).totalValue);
 		Assert.InRange(Seconds(Find("label timer").GetComponent<UILabel>().text), 8, 10);
 
-		Assert.True(Until(() => game.state == SceneGameManager.STATE_INSURANCE, 12));
+		Assert.True(Until(() => { Cop(); return game.state == SceneGameManager.STATE_INSURANCE; }, 12));
 		EngineHost.RunSeconds(3f);
 		Assert.Contains("$0.99", Find("dialogs/dialog insurance/text").GetComponent<UILabel>().text);
 		Click("dialogs/dialog insurance/button yes");
@@ -271,6 +272,7 @@ public class PowersTests
 	static void Boot()
 	{
 		TestGame.Boot();
+		switchAt = 0f;
 		// The data tests reload the masters; the triggered injections keep the car definition they first looked up.
 		foreach (TriggeredInjection t in new[] { TNTCar.triggeredInjection, Police.triggeredInjection, TimeDelorean.triggeredInjection, Ambulance.triggeredInjection, Angelmobile.triggeredInjection, DevilMobile.triggeredInjection, BankTruck.triggeredInjection })
 			t.carDef = null;
