@@ -105,8 +105,12 @@ public static class PlayPrefabs
 			car.gameObject.AddComponent<Rigidbody>();
 			PackedSprite sprite = Build.Add<PackedSprite>("sprite", t);
 			sprite.width = length;
+			// The police car's animations: 0 its crashed skin (Car.AddDamage) with its body's scale, and the siren.
 			if (car is Police)
-				sprite.textureAnimations = new TextureAnim[] { new TextureAnim { name = "siren" } };
+			{
+				sprite.textureAnimations = new TextureAnim[] { new TextureAnim { name = "crashed" }, new TextureAnim { name = "siren" } };
+				(car as Car).bodyScalingPerSkin = new Vector3[] { Vector3.one };
+			}
 			Build.Go("lights", sprite.transform);
 			Box("body", t, Vector3.zero, new Vector3(length, width, 1f), false, "Default").tag = car is Cow ? "cows" : "Untagged";
 			if (!driven)

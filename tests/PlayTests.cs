@@ -361,8 +361,8 @@ public class PlayTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// The endless game on a map: scored as its type, ended by a crash, counted as an unlimited game; quitting goes back
-	// to the endless menu.
+	// The endless game on a map: scored as its type, ended by a crash, counted as an unlimited game, its replay titled
+	// with the map; quitting goes back to the endless menu.
 	[Fact]
 	public void EndlessGameEndsOnACrashAndQuitsToTheEndlessMenu()
 	{
@@ -376,6 +376,9 @@ public class PlayTests
 		Assert.True(Until(() => game.state == SceneGameManager.STATE_GAMEOVER_UI, 40));
 		Assert.Equal(played + 1, PlayerData.i.GetStat(StatType.UNLIMITED_PLAYED).totalValue);
 		Assert.Equal(((int)PlayerData.i.currentSaveScore).ToString(), Results());
+		GameOverUIManager over = UnityEngine.Object.FindObjectOfType<GameOverUIManager>();
+		Assert.True(Until(() => over.thumbnailObject.activeInHierarchy, 4));
+		Assert.Contains("title Endless Freeway, score " + (int)PlayerData.i.currentSaveScore, ServicesTests.Logged(() => Click(over.thumbnailObject)));
 		Assert.True(Until(() => Find("button menu") != null, 8));
 		Click("button menu");
 		Assert.True(Until(() => Application.loadedLevelName == "UnlimitedMenu", 5));

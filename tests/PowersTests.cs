@@ -57,8 +57,9 @@ public class PowersTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Save-mode special cars: the police stops the others and the injection for its owned level's time, the ambulance
-	// scores its points, the angel's aura saves the cars it meets, the time car sped past twice its speed is saved.
+	// Save-mode special cars: the police stops the others and the injection for its owned level's time and crashes when
+	// run into, the ambulance scores its points, the angel's aura saves the cars it meets, the time car sped past twice
+	// its speed is saved.
 	[Fact]
 	public void SaveModeSpecialCarsStopScoreAndSave()
 	{
@@ -83,6 +84,15 @@ public class PowersTests
 		Assert.All(SceneGameManager.activeCars, c => Assert.True(c == police || others.Contains(c)));
 		EngineHost.RunSeconds(1f);
 		Assert.All(others.Where(c => c.gameObject.activeSelf && !c.crashed), c => Assert.False(c.IsStopped()));
+
+		// A swiped police car held in the crossing is run into: it crashes and shows its crashed skin.
+		police = Special("w0-1", "v-police", StatType.CARS_SEEN);
+		PackedSprite skin = police.transform.Find("sprite").GetComponent<PackedSprite>();
+		Swipe(police);
+		Assert.Equal("siren", skin.textureAnimations[skin.animIndex].name);
+		Assert.True(Until(() => { if (!police.IsStopped() && police.transform.position.magnitude < 1.2f) Tap(police); return police.crashed; }, 20));
+		Assert.True(police.damage > police.damageThresholdForCrash);
+		Assert.Equal(0, skin.animIndex);
 
 		Car ambulance = Special("w0-2", "ambulance", StatType.CARS_SEEN);
 		List<float> points = Steps(StatType.CAR_SAVED, () => { DoubleTap(ambulance); Until(() => !ambulance.gameObject.activeSelf, 3); });

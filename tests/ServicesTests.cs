@@ -15,7 +15,7 @@ using Xunit;
 [Collection("Game")]
 public class ServicesTests
 {
-	static string Logged(Action run)
+	internal static string Logged(Action run)
 	{
 		TextWriter was = Console.Out;
 		StringWriter log = new StringWriter();
