@@ -496,12 +496,11 @@ public class SaveGameManager : MonoBehaviour {
 
             if (g == null)
             {
-                // RemoveAt without stepping i back means the next entry is not checked in this
-                // pass.
-                dynamicSaveObjs.RemoveAt(i);
+                // i steps back after RemoveAt, so the entry that moves into slot i is checked too.
+                dynamicSaveObjs.RemoveAt(i--);
             }
 			else if (g.gameObject == null){
-				dynamicSaveObjs.RemoveAt(i);
+				dynamicSaveObjs.RemoveAt(i--);
 			} else {
 				if (g.ObjGUID == System.Guid.Empty){
 					g.ObjGUID = System.Guid.NewGuid();
@@ -513,10 +512,10 @@ public class SaveGameManager : MonoBehaviour {
             GameDataSaver g = (GameDataSaver)persistentSaveObjs[i];
             if (g == null)
             {
-                persistentSaveObjs.RemoveAt(i);
+                persistentSaveObjs.RemoveAt(i--);
             }
 			else if (g.gameObject == null){
-				persistentSaveObjs.RemoveAt(i);
+				persistentSaveObjs.RemoveAt(i--);
 			} else {
 				if (g.ObjGUID == System.Guid.Empty){
 					g.ObjGUID = System.Guid.NewGuid();
@@ -764,9 +763,9 @@ public class SaveGameManager : MonoBehaviour {
 
             //ugh! must be a better way to get the runtime type off an array
             System.Type t;
-            // The element type comes from the first resolved object; every later element must have
-            // the same base type.
-            t = (objs[0] is GameObject) ? typeof (GameObject) : typeof (Component);
+            // The element type is the member's own, so a typed array (e.g. a Light[] field) gets an
+            // array of that type; every resolved element must be of it.
+            t = (item.member is FieldInfo ? ((FieldInfo)item.member).FieldType : ((PropertyInfo)item.member).PropertyType).GetElementType();
             
 
             if (item.member is FieldInfo) {

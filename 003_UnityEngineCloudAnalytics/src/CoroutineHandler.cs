@@ -21,6 +21,7 @@ namespace UnityEngine.Cloud.Analytics
         private MonoBehaviour m_CoroutineHost;
         private IEnumerator m_Coroutine;
         private CoroutineState m_State;
+        private int m_Wrapper;
 
         public CoroutineHandler(IEnumerator c, MonoBehaviour coroutineHost)
         {
@@ -32,10 +33,12 @@ namespace UnityEngine.Cloud.Analytics
         {
             Logger.Log(LogType.Log, "<<<< Handler Start >>>>");
             // Only a stopped handler starts a new wrapper. A paused one just resumes, which avoids
-            // running two loops over the same enumerator.
+            // running two loops over the same enumerator; a wrapper left over from a stop ends at its
+            // next step, since only the newest one runs.
             if (m_State == CoroutineState.Stopped)
             {
                 m_State = CoroutineState.Running;
+                m_Wrapper++;
                 m_CoroutineHost.StartCoroutine(CallWrapper());
             }
             else
@@ -73,11 +76,12 @@ namespace UnityEngine.Cloud.Analytics
 
         IEnumerator CallWrapper()
         {
+            int wrapper = m_Wrapper;
             // Waits one frame before the first step.
             yield return null;
 
             IEnumerator coroutine = m_Coroutine;
-            while (m_State != CoroutineState.Stopped)
+            while (m_State != CoroutineState.Stopped && wrapper == m_Wrapper)
             {
                 if (m_State == CoroutineState.Paused)
                 {

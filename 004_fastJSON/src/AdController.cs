@@ -85,9 +85,8 @@ public class AdController : MonoBehaviour {
 	public static bool IsVideoAdAvailable(){
 		if (!IsReady())
 			return false;
-		// Any network counts here, not only video networks, so this can be true while no video
-		// network is ready.
-		return ins.networks.Any(t=>t.IsReady());
+		// Each video network is asked whether it has a video to show.
+		return ins.videoNetworks.Any(t=>t.VideoAdAvailable());
 	}
 	
 	/// <summary>
@@ -141,7 +140,7 @@ public class AdController : MonoBehaviour {
 		{
 			Log.ads("Already processing a previous ad request - aborting previous one");
 			// Stops any pending delayed request; a request already handed to a network keeps
-			// running, and its later callback acts on the new request.
+			// running, but its later callback is dropped, since it belongs to the aborted request.
 			ins.StopAllCoroutines();
 		}
 
@@ -154,6 +153,7 @@ public class AdController : MonoBehaviour {
 	
 	static void CallInstertitialNetwork(string placement)
 	{
+		List<IInterstitialAdNetwork> request = ins.fullscreenList;
 		while (ins.fullscreenList.Count>0)
 		{
 			IInterstitialAdNetwork nw = ins.fullscreenList[ Random.Range(0, ins.fullscreenList.Count) ];
@@ -163,7 +163,7 @@ public class AdController : MonoBehaviour {
 				if (ins.debugLog)
 					Log.ads("Showing ad from network " + nw.GetType() + " on placement " + placement);
 			
-				nw.ShowInterstitial( internalFullscreenCallback, placement );
+				nw.ShowInterstitial( (code, location) => { if (ins.fullscreenList == request) internalFullscreenCallback(code, location); }, placement );
 				return;
 			}
 			

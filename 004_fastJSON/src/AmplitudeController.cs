@@ -273,7 +273,7 @@ public class AmplitudeController : MonoBehaviour, IAnalyticsProviderController {
 			visitName,
 			new Dictionary<string, object>() {
 				{"challenges completed", e.challengesCompleted.ToString()},
-				{"test bool", UnityEngine.Random.value<0? true: false},
+				{"test bool", UnityEngine.Random.value<0.5f? true: false},
 				{"test float", UnityEngine.Random.value},
 				{"test int", UnityEngine.Random.Range(0,10)},
 				{"test object", DateTime.Now}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Bomb : MonoBehaviour {
 
-	float timer;
+	float timer = 3;
 	public PackedSprite spriteWatch;	
 
 	// Use this for initialization

@@ -32,6 +32,7 @@ public class CaptureScreen : MonoBehaviour {
 	}
 	void OnDestroy(){
 		Destroy(captureTexture);
+		Destroy(screenShot);
 	}
 	
 	public void TakeShot(){

@@ -756,6 +756,9 @@ public class Car : BaseVehicle
 
         yield return null;
         yield return null;
+        // A car that crashed meanwhile keeps its sensors off.
+        if (crashed)
+            yield break;
         AddFrontSensor();
 
         if (frontBumperDetector != null)

@@ -58,7 +58,7 @@ public class CarFactory
             }
         }
 
-        if (s == null || attempts >= 40)
+        if (s == null || (attempts >= 40 && !s.IsEntranceOpen()))
         {
             Debug.Log("Could not find an open entrance");
             return false;
@@ -103,7 +103,7 @@ public class CarFactory
             } while (requested == null && attempts < 100);   
         }
 
-        if (requested == null || attempts >= 100)
+        if (requested == null)
         {
             Debug.Log("Car data is null or infinite counter trigger - did we run out of cars?");
             return false;

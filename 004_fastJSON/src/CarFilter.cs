@@ -29,7 +29,7 @@ public abstract class CarFilter
 			{
 				// A weight that fails to parse leaves TryParse writing 0, so that filter
 				// contributes no copies.
-				float.TryParse(p[2], out weight);
+				float.TryParse(p[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out weight);
 			}
 
 			CarFilter ret = null;

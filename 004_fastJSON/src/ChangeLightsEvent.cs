@@ -54,19 +54,20 @@ public class ChangeLightsEvent : SceneEvent {
 				visitedSegments.Clear();
 				RoadSegment startingSegment = l.GetSegment();
 				visitedSegments.Add (startingSegment);
-				// Walks forward from each light's segment. Only the starting segment is recorded,
-				// so a loop is flagged only when the path returns to it.
+				// Walks forward from each light's segment, recording each segment, so a loop is
+				// flagged when the path comes back to any segment it has passed.
 				for (RoadSegment r = startingSegment.GetNextSegment(); r != null && !r.IsLastSegment() && !looping; r = r.GetNextSegment()) {
 					if (visitedSegments.Contains (r)) {
 						Debug.Log ("Detected a loop in the new light pattern");
 						looping = true;
 					}
+					visitedSegments.Add (r);
 				}
 			}
-			infiniteCount++;
 			if(!looping && isDifferent){
 				break;
 			}
+			infiniteCount++;
 		}while(infiniteCount < MAX_COUNT);
 
 		// When every attempt fails, all lights fall back to green.

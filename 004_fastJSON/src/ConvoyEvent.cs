@@ -52,7 +52,7 @@ public class ConvoyEvent : SceneEvent {
 		}while(!s.IsEntranceOpen() && infiniteLoopCounter < 20);
 
 		// The convoy is skipped entirely unless an open entrance was found.
-		if(s != null && infiniteLoopCounter < 20 && s.IsEntranceOpen()){
+		if(s != null && s.IsEntranceOpen()){
 			int carsAdded = 0;
 			// Injects one car per frame at most, waiting while the entrance is blocked.
 			while(carsAdded < carsToAdd){

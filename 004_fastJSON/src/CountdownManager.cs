@@ -34,6 +34,8 @@ public class CountdownManager : MonoBehaviour {
 		if(counter > 0 && counter <= 5){
 			if(counter != lastValue){
 				ins.Show();
+				// The earlier count's hide would cut the new one short.
+				ins.StopAllCoroutines();
 				ins.StartCoroutine (ins.AnimCounter (counter));
 			}
 		}

@@ -27,7 +27,7 @@ public class Cow: BaseVehicle {
 	void OnCollisionEnter(Collision theCollision) {
 		// Cows can touch each other without exploding.
 		if(theCollision.collider.tag == "cows") return;
-		Debug.Log (gameObject.name + "toto: " + theCollision.collider.transform.parent.name);
+		Debug.Log (gameObject.name + "toto: " + theCollision.gameObject.name);
 		Explode();
 	}
 

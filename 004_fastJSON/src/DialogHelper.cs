@@ -213,8 +213,8 @@ public class DialogHelper : MonoBehaviour
     /// </summary>
     public virtual void CallInDone (EZAnimation anim)
     {
-		StartCoroutine(SlowText());
-    	StartCoroutine(DelayedButtons());
+		StartCoroutine("SlowText");
+    	StartCoroutine("DelayedButtons");
     }
     /// <summary>
     /// Slides left off screen over 0.4 s. The wait matches the animation length, so the hide and

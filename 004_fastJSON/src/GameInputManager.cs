@@ -160,9 +160,9 @@ public class GameInputManager : MonoBehaviour
         Vector3 firstTouchPoint = firstTouchedPoint[pointerId];
         if (type == TouchType.UP)
         {
-            // While a saucer drag is active, any pointer's release ends it, and car tap or swipe
-            // handling is skipped for that release.
-            if (draggingUFOFingerId >= 0)
+            // The dragging finger's release ends a saucer drag; any other finger's release is
+            // handled as a car tap or swipe.
+            if (draggingUFOFingerId == pointerId)
             {
                 draggingUFOFingerId = -1;
             }

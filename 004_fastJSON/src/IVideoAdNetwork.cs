@@ -1,3 +1,4 @@
 public interface IVideoAdNetwork : IAdNetwork {
 	void ShowVideoAd(AdCompletionDelegate callback);
+	bool VideoAdAvailable();
 }

@@ -118,7 +118,7 @@ public class InsuranceDialog : DialogHelper
 					if(GameStore_Controller.ins.IsReady() || Application.isEditor)
 					{
 						mode = DialogMode.Purchase;
-						if(GameSetup.chal.type == ChallengeType.Crash )
+						if(GameSetup.chal.type == ChallengeType.Crash || GameSetup.chal.type == ChallengeType.Destroy)
 							dialogMessage = StringExtensions.Format(I2.Loc.ScriptLocalization.Play_Insurance_CrashIAP, numLives, this.iapInsurance.GetProviderData().price);	
 						else
 							dialogMessage = StringExtensions.Format(I2.Loc.ScriptLocalization.Play_Insurance_SaveIAP, numLives, this.iapInsurance.GetProviderData().price);

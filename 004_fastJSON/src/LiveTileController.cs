@@ -74,7 +74,9 @@ public class LiveTileController : MonoBehaviour {
 		// be set active first; clearing it afterwards returns reads to the screen.
 		texx.ReadPixels(new Rect(0, 0, tex.width, tex.height), 0, 0);
 		RenderTexture.active = null;
-		return texx.EncodeToPNG();
+		byte[] png = texx.EncodeToPNG();
+		Destroy(texx);
+		return png;
 	}
 
 	private byte[] TakeImage(Camera aCamera) {
@@ -89,7 +91,9 @@ public class LiveTileController : MonoBehaviour {
 		aCamera.targetTexture = null;
 		RenderTexture.active = null;
         Destroy(renderTexture);
-		return texture.EncodeToPNG();
+		byte[] png = texture.EncodeToPNG();
+		Destroy(texture);
+		return png;
 	}
 
     

@@ -12,7 +12,7 @@ public class Local {
 	private static Dictionary<int, string> strings = new Dictionary<int, string>(){
 		{0, "cars saved"},
 		{2, "explosions"},
-		{1, "explosions"},
+		{1, "buses saved"},
 		{3, "time survived"},
 		{4, "traffic stop"}
 	};

@@ -13,10 +13,12 @@ public class ObjectiveConsumableDisplay : MonoBehaviour
 	void Start()
 	{
 		item = ItemMaster.GetItemById(itemId);
-		// With no matching item the display removes itself, so Update never runs with a null item.
+		// With no matching item the display removes itself and stops updating at once, since the
+		// destroy waits for the end of the frame; so Update never runs with a null item.
 		if (item == null)
 		{
 			Destroy(gameObject);
+			enabled = false;
 		}
 		else
 		{

@@ -59,7 +59,7 @@ public class ObjectiveDialog : DialogHelper
 	    	ins.image.MakePixelPerfect();
     	}
     	
-    	// Runs before the angel and devil are hidden and before the image is hidden, since Show
+    	// Runs before the angel, the devil and the image are shown or hidden, since Show
     	// reactivates the root only.
     	ins.Show(new string[]{text}, DialogType.ALERT, callback, delayButtons, delayButtons ? delayButtonsDelay : 0);
 
@@ -68,15 +68,16 @@ public class ObjectiveDialog : DialogHelper
 		case ChallengeType.Crash:		
 		case ChallengeType.Destroy:	
 			ins.angel.SetActive(false);
+			ins.devil.SetActive(true);
 			break;
 		case ChallengeType.Save:		
 		case ChallengeType.Survival:	
 			ins.devil.SetActive(false);
+			ins.angel.SetActive(true);
 			break;
 		}
     	
-    	if(targetName == null)
-    		ins.image.gameObject.SetActive(false);
+    	ins.image.gameObject.SetActive(targetName != null);
     }
     #endregion
 }//-

@@ -170,10 +170,14 @@ public class PredefAnimation : MonoBehaviour {
     private void DoFade(AnimDescriptor baseDesc, bool forward, bool applyImmediate)
     {
         ColorAnimDescriptor desc = (ColorAnimDescriptor)baseDesc;
-		// Fades swap ends for reverse play like the vector steps, but applyImmediate is not
-		// checked here.
+		// Fades swap ends for reverse play like the vector steps.
 		Color uiFrom = forward ? desc.valFrom : desc.valTo;
 		Color uiTo = forward ? desc.valTo : desc.valFrom;
+		if (applyImmediate)
+		{
+			(desc.target as SpriteRoot).SetColor(uiTo);
+			return;
+		}
         FadeSprite.Do(desc.target as SpriteRoot, desc.mode, uiFrom, uiTo, desc.easing, desc.duration, desc.delay, desc.onStart, desc.onComplete);
         (desc.target as SpriteRoot).SetColor(uiFrom);
     }

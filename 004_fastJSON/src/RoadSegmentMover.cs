@@ -35,17 +35,15 @@ public class RoadSegmentMover : MonoBehaviour
 	bool rotate = true;
 
 	/// <summary>
-	/// Speed must be set before SetRoadSegment, and SetRoadSegment reads this.rotate, so on the
-	/// first call it still sees the previous value of rotate.
+	/// Speed and rotate must be set before SetRoadSegment, which reads this.rotate.
 	/// </summary>
 	public void Init(RoadSegment segment, float distanceInSegment, float speed, bool rotate) {
 
 		scalarVelocity = speed;
+		this.rotate = rotate;
 		SetRoadSegment(segment, distanceInSegment);
 		
 		myTransform = transform;
-
-		this.rotate = rotate;
 	}
 
 	void FixedUpdate()

@@ -502,7 +502,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
                             int levelLastIndex = score % 5;
                             if(levelLastIndex == 0 && prevLevelLastIndex != 0)
                             {
-                                gameTimer += 10;
+                                endGameTime += 10;
                             }
                         }
                         break;
@@ -783,7 +783,7 @@ public class SceneGameManager : MonoBehaviour, ISceneRoot
         else
         {
             // Continue to crash scene
-            if ((gameMode == ChallengeType.Crash) || (gameMode == ChallengeType.Assassin))
+            if ((gameMode == ChallengeType.Crash) || (gameMode == ChallengeType.Destroy) || (gameMode == ChallengeType.Assassin))
                 ChangeState(SceneGameManager.STATE_GAMEOVER_UI);
             else
                 ChangeState(SceneGameManager.STATE_AFTER_CRASH);

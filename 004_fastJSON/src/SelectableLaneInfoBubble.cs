@@ -19,10 +19,10 @@ public class SelectableLaneInfoBubble : MonoBehaviour
 
     public void ShowAt(RoadSegment _segment)
     {
-        // Each call adds the delegate again, so a pooled bubble shown several times holds several
-        // registrations.
+        // Each call sets the delegate, so a pooled bubble shown several times holds one
+        // registration.
         IUIObject uiObject = (IUIObject)GetComponent(typeof(IUIObject));
-        uiObject.AddInputDelegate(this.MyDelegate);
+        uiObject.SetInputDelegate(this.MyDelegate);
 
         segment = _segment;
 

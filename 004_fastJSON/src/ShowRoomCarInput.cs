@@ -129,6 +129,20 @@ public class ShowRoomCarInput : ShowRoomInputBase
 		{
 			touchTime[pointerId] = Time.realtimeSinceStartup;
 			pointerLookup[pointerId] = pointerId;
+			// The press keeps its start point and the nearest car within TOUCH_DISTANCE_MAX, which
+			// the release or the drag then taps or swipes.
+			firstTouchedPoint[pointerId] = worldPos;
+			touchedCar[pointerId] = null;
+			float nearest = TOUCH_DISTANCE_MAX * TOUCH_DISTANCE_MAX;
+			foreach (ShowRoomCar c in Object.FindObjectsOfType<ShowRoomCar>())
+			{
+				float d = MathUtil.distance(worldPos.x, worldPos.y, c.transform.position.x, c.transform.position.y);
+				if (d * d < nearest)
+				{
+					nearest = d * d;
+					touchedCar[pointerId] = c;
+				}
+			}
 		}
 	}
 	

@@ -18,7 +18,7 @@ public class StoreButtonLabel : MonoBehaviour {
         GetComponent<UILabel>().text = nItems.ToString();
 
         // Shrinks the badge to 80% of its size when the count needs two or more digits.
-        if(nItems>10) {
+        if(nItems>=10) {
             transform.localScale = originalSize*0.8f;
         } else {
             transform.localScale = originalSize;

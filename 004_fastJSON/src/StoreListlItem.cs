@@ -190,6 +190,7 @@ public class StoreListlItem : MonoBehaviour {
                     coins.gameObject.SetActive(false);
                 } else {
                     goSoldStamp.SetActive(false);
+                    labelPrice.gameObject.SetActive(true);
                     labelPrice.text = first.data.price.ToString();
                     // The bar has children+2 steps over children+1 intervals, so each owned child
                     // moves it one step. For example, 3 children with 1 owned gives 5 steps and a

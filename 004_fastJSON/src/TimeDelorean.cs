@@ -39,7 +39,7 @@ public class TimeDelorean : Car
 			if (scalarVelocity < intrinsicScalarSpeed * MULT_THRESHOLD)
 				speeding = false;
 			speedTimer += Time.deltaTime;
-			if (speedTimer > 0.1f) {
+			if (speeding && speedTimer > 0.1f) {
 				switch (GameSetup.chal.type) {
 				case ChallengeType.Assassin:
 					break;

@@ -106,6 +106,8 @@ public class VirtualStoreItem : MonoBehaviour
 				}
 				else
 				{
+					labelPrice.gameObject.active = true;
+					labelDescription.gameObject.active = true;
 					labelPrice.text = curItem.data.price.ToString();
 					progressBar.numberOfSteps = item.children.Count + 2;		
 					progressBar.sliderValue = (float)item.CountOwnedChildren() / (item.children.Count+1);

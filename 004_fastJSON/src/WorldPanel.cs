@@ -4,8 +4,7 @@ using System.Collections.Generic;
 public class WorldPanel : MonoBehaviour {
 	
 	/// <summary>
-	/// A static registry that is never cleared, so panels from scenes that were unloaded stay in
-	/// it.
+	/// A static registry; each panel leaves it when it is destroyed, e.g. with its scene.
 	/// </summary>
 	private static List<WorldPanel> worlds = new List<WorldPanel>();
 	
@@ -16,6 +15,10 @@ public class WorldPanel : MonoBehaviour {
 
 	void Awake(){
 		worlds.Add(this);
+	}
+	
+	void OnDestroy(){
+		worlds.Remove(this);
 	}
 	
 	void Start () {

@@ -23,6 +23,8 @@ public interface IUIObject
 {
 	void AddInputDelegate(EZInputDelegate del);
 
+	void SetInputDelegate(EZInputDelegate del);
+
 	/// <summary>
 	/// Hands the pointer to the registered delegates, in the order they were added.
 	/// </summary>

@@ -20,6 +20,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal string name;
 		internal bool done;
 		internal object wait;
 		internal int waitFrame, stamp;

@@ -503,10 +503,10 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopRoutines(MonoBehaviour b)
+		internal static void StopRoutines(MonoBehaviour b, string name = null)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == b)
+				if (c.owner == b && (name == null || c.name == name))
 				{
 					c.done = true;
 					coroutines.Remove(c);

@@ -10,8 +10,17 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine); }
 
-		// In Unity this stops only coroutines started by their name, and none is started so here.
-		public void StopCoroutine(string methodName) { }
+		// Started by the name of the script's coroutine method, so that StopCoroutine(name) can stop it.
+		public Coroutine StartCoroutine(string methodName)
+		{
+			Coroutine c = StartCoroutine((IEnumerator)EngineHost.Methods(GetType(), methodName)[0].Invoke(this, null));
+			if (c != null)
+				c.name = methodName;
+			return c;
+		}
+
+		// Stops only coroutines started by that name, as in Unity.
+		public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, methodName); }
 
 		public void StopAllCoroutines() { EngineHost.StopRoutines(this); }
 
