@@ -93,6 +93,10 @@ public class PowersTests
 		Assert.True(Until(() => { if (!police.IsStopped() && police.transform.position.magnitude < 1.2f) Tap(police); return police.crashed; }, 20));
 		Assert.True(police.damage > police.damageThresholdForCrash);
 		Assert.Equal(0, skin.animIndex);
+		// Stopped when it was hit, the wreck keeps its front sensor and bumper detector off.
+		EngineHost.RunFrames(3);
+		Assert.False(police.transform.Find("frontSensor").gameObject.activeSelf);
+		Assert.False(police.transform.Find("bumper trigger").gameObject.activeSelf);
 
 		Car ambulance = Special("w0-2", "ambulance", StatType.CARS_SEEN);
 		List<float> points = Steps(StatType.CAR_SAVED, () => { DoubleTap(ambulance); Until(() => !ambulance.gameObject.activeSelf, 3); });

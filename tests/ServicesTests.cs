@@ -2,6 +2,7 @@
 // Google UA, Unity Analytics with its events POST), the ad networks behind AdController, the replay recorder
 // (Everyplay), rate-my-app and leaderboards. What a stand-in was handed is read from what it printed.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Cloud.Analytics;
 using Xunit;
 
 [Collection("Game")]
@@ -262,6 +264,19 @@ public class ServicesTests
 		Assert.Equal(0.7f * 0.99f, (float)e["amount"], 4);
 		Assert.Equal("USD", (string)e["currency"]);
 		Assert.False(string.IsNullOrEmpty((string)e["transactionid"]));
+
+		// The SDK's coroutine handler, stopped and started again before its wrapper's next step, steps its coroutine
+		// once a frame, not twice.
+		int steps = 0;
+		IEnumerator Count() { while (true) { steps++; yield return null; } }
+		CoroutineHandler handler = new CoroutineHandler(Count(), new GameObject("host").AddComponent<EmptyBehaviour>());
+		handler.Start();
+		EngineHost.RunFrames(3);
+		handler.Stop();
+		handler.Start();
+		steps = 0;
+		EngineHost.RunFrames(10);
+		Assert.InRange(steps, 9, 10);
 	}
 
 	// Job: the game is recorded from the start of play, paused while the game is paused and stopped at game over; the

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
@@ -138,9 +139,18 @@ public class StoreTests
 		Item police = Unlocked("upgrade-police-1", 0);
 		Item doubleCoins = ItemMaster.GetItemById("double-coins");
 		doubleCoins.pd.unlocked = false;
+		bomb[0].pd.unlocked = false;
 		SetCash(3600);
 		StoreController store = OpenStore();
 		StoreListlItem line = Tile(store, 2, 0), locked = Tile(store, 2, 1);
+
+		// The line, drawn while locked, shows its price again when it is drawn unlocked.
+		Assert.False(line.labelPrice.gameObject.activeSelf);
+		bomb[0].Unlock(false);
+		Click(Tab(store, 1).gameObject);
+		Click(Tab(store, 2).gameObject);
+		Assert.True(line.labelPrice.gameObject.activeSelf);
+		Assert.Equal("500", line.labelPrice.text);
 
 		// Each click buys the next step of the line; the tile shows the next price and the progress.
 		Click(line.gameObject);
@@ -247,6 +257,13 @@ public class StoreTests
 		TestGame.Boot();
 		SetCash(0);
 		StoreController store = OpenStore();
+
+		// With no video loaded, the button offers none.
+		FieldInfo videoLoaded = typeof(AdColony).GetField("configured", BindingFlags.Static | BindingFlags.NonPublic);
+		videoLoaded.SetValue(null, false);
+		try { Click(store.transform.Find("button watch video").gameObject); }
+		finally { videoLoaded.SetValue(null, true); }
+		Assert.Null(Dialog("rest area"));
 
 		Click(store.transform.Find("button watch video").gameObject);
 		Transform ask = Dialog("rest area");
