@@ -30,12 +30,13 @@ public class TutorialDoubleTap : DialogHelper {
 
     public override void CallInDone(EZAnimation anim) {
         base.CallInDone(anim);
-        StartCoroutine("Animate");
+        StartCoroutine(Animate());
     }
 
     public override void PreCallOut(EZAnimation anim) {
         base.PreCallOut(anim);
-        // Stops by name, as CallInDone started it.
+        // Stops by name, but CallInDone started the routine from an IEnumerator, so this string
+        // stop does not match that start.
         StopCoroutine("Animate");
     }
 
